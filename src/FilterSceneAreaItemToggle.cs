@@ -1,0 +1,151 @@
+using com.quavalia.vroom;
+using System;
+using UnityEngine;
+
+/// <summary>
+/// One scene area entry; its label combines the area type name with a number taken from AreaName.
+/// </summary>
+public class FilterSceneAreaItemToggle : MonoBehaviour
+{
+	public FilterSceneAreaItemToggle.onMouseClick OnMouseClick;
+
+	private SceneAreaItemModel _sceneAreaItemModel;
+
+	private bool _value;
+
+	private UILabel _nameLabel;
+
+	private UISprite _areaSprite;
+
+	private UIToggle _toggle;
+
+	public SceneAreaItemModel SceneAreaItemModel
+	{
+		get
+		{
+			return _sceneAreaItemModel;
+		}
+		set
+		{
+			_sceneAreaItemModel = value;
+			SetToggle();
+		}
+	}
+
+	public bool Value
+	{
+		get
+		{
+			return _value;
+		}
+		set
+		{
+			_value = value;
+			SwitchToggle(_value);
+		}
+	}
+
+	private void Awake()
+	{
+		InitWidgets();
+	}
+
+	private void InitWidgets()
+	{
+		_nameLabel = base.GetComponentInChildren<UILabel>();
+		_toggle = base.GetComponent<UIToggle>();
+		_areaSprite = GameUtility.FindChild(base.transform, "AreaSprite").GetComponent<UISprite>();
+	}
+
+	/// <summary>
+	/// Ignores right clicks and clicks on an already-selected item.
+	/// </summary>
+	private void OnClick()
+	{
+		if (UICamera.currentTouchID == -2)
+		{
+			return;
+		}
+		if (!_value && OnMouseClick != null)
+		{
+			SwitchToggle(true);
+			_value = true;
+			OnMouseClick(this);
+		}
+	}
+
+	/// <summary>
+	/// Returns fully transparent black when brick display is off for this area.
+	/// </summary>
+	public Color GetSceneAreaBrickColor()
+	{
+		Color result = new Color32(0, 0, 0, 0);
+		if (IsShowSceneAreaBrickColor())
+		{
+			result = ShaderUtility.GetBrickColor(_sceneAreaItemModel.AreaTransform);
+		}
+		return result;
+	}
+
+	public bool IsShowSceneAreaBrickColor()
+	{
+		bool showBrick = ShaderUtility.GetShowBrick(_sceneAreaItemModel.AreaTransform);
+		return showBrick;
+	}
+
+	private void SetToggle()
+	{
+		_nameLabel.text = getSceneAreaTitle();
+		_areaSprite.spriteName = getSceneAreaIcon();
+	}
+
+	private void SwitchToggle(bool v)
+	{
+		_toggle.value = v;
+	}
+
+	private string getSceneAreaIcon()
+	{
+		string result = GlobelResourceDefine.sAreaIconResourceDict[_sceneAreaItemModel.AreaType];
+		return result;
+	}
+
+	/// <summary>
+	/// For an AreaName like "x-3", temp[1] is "3", NextId gives "03", parsed back to 3 and used as
+	/// the sNumberDict key. Names without "-" get only the type name.
+	/// </summary>
+	private string getSceneAreaTitle()
+	{
+		string areaName = _sceneAreaItemModel.AreaName;
+		string result = GlobelResourceDefine.sAreaNameResourceDict[_sceneAreaItemModel.AreaType];
+		if (areaName.Contains("-"))
+		{
+			string[] temp = areaName.Split(new char[]
+			{
+				'-'
+			});
+			if (temp.Length > 1)
+			{
+				int key = int.Parse(NextId(temp[1]));
+				result += GlobelResourceDefine.sNumberDict[key];
+			}
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Parses and zero-pads to two digits without changing the value; throws ArgumentException for
+	/// non-numeric text.
+	/// </summary>
+	private string NextId(string currentId)
+	{
+		int num;
+		if (int.TryParse(currentId, out num))
+		{
+			return (num + 0).ToString().PadLeft(2, '0');
+		}
+		throw new ArgumentException("Non-numeric string passed as argument");
+	}
+
+	public delegate void onMouseClick(FilterSceneAreaItemToggle eventObj);
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace com.quavalia.vroom
+{
+	public class RoomTypeResponseModel : ResponseModel
+	{
+		/// <summary>
+		/// Can be null when the server omits the list.
+		/// </summary>
+		public List<RoomTypeItemModel> body;
+	}
+}

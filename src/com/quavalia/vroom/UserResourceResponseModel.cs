@@ -1,0 +1,10 @@
+namespace com.quavalia.vroom
+{
+	public class UserResourceResponseModel : ResponseModel
+	{
+		/// <summary>
+		/// Directory for product images, as returned by the server.
+		/// </summary>
+		public string product_image_dir;
+	}
+}
