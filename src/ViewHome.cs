@@ -50,10 +50,10 @@ public class ViewHome : BaseView
 	}
 
 	/// <summary>
-	/// "-1" means no room-type filter; the style id uses the same value.
+	/// "quavalia" means no room-type filter (ModelManager.GetRoomScenes skips it); the style id uses the same value.
 	/// </summary>
-	public string CurrentRoomTypeId = "-1";
-	public string CurrentStyleId = "-1";
+	public string CurrentRoomTypeId = "quavalia";
+	public string CurrentStyleId = "quavalia";
 	public CacheType CurrentCacheType = CacheType.All;
 	public SortType CurrentSortType = SortType.None;
 	public string CurrentSearchStr = string.Empty;
@@ -253,8 +253,8 @@ public class ViewHome : BaseView
 			OnSearchCancelButtonClick(mSearchCancelButton);
 		}
 
-		CurrentRoomTypeId = "-1";
-		CurrentStyleId = "-1";
+		CurrentRoomTypeId = "quavalia";
+		CurrentStyleId = "quavalia";
 		CurrentCacheType = CacheType.All;
 		CurrentSortType = SortType.None;
 	}
