@@ -94,7 +94,7 @@ public class ProductSecondCategoriesToggle : MonoBehaviour
 
 	private void SwitchToggle(bool v)
 	{
-		_border.transform.SetActive(v);
+		_border.gameObject.SetActive(v);
 	}
 
 	public delegate void onMouseClick(ProductSecondCategoriesToggle eventObj);

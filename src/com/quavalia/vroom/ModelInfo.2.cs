@@ -31,6 +31,13 @@ namespace com.quavalia.vroom
 		}
 
 		/// <summary>
+		/// 只有贴图（尺寸为零）
+		/// </summary>
+		public TextureInfo(UnityEngine.Texture texture) : this(texture, UnityEngine.Vector2.zero)
+		{
+		}
+
+		/// <summary>
 		/// Full constructor; the other two leave Scale, Offset and Rotation at their defaults, zero
 		/// vectors and 0, so callers that need a visible scale must set it.
 		/// </summary>

@@ -387,8 +387,8 @@ namespace com.quavalia.vroom {
                             }
                         });
                     }
-                }, isForce: false);
-            }, isForce: false);
+                }, isUpdate: false);
+            }, isUpdate: false);
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace com.quavalia.vroom
 {
-    public sealed class ShaderUtility 
+    public static class ShaderUtility 
     {
         /// <summary>
         /// Multiplying a value in degrees by this gives radians. For example, 90 × Deg2Rad ≈
@@ -129,7 +129,7 @@ namespace com.quavalia.vroom
             SetMaskRotation(mat);
         }
         
-        static public void AddToGlobalRotation(Material mat, float degrees)
+        static public void AddToGlobalRotation(this Material mat, float degrees)
         {
             float currentRotation = GetGlobalRotation(mat);
             float newRotation = currentRotation + degrees;
@@ -280,7 +280,7 @@ namespace com.quavalia.vroom
             mat.SetTextureScale(_cMaskTex, new Vector2(scale, scale));
         }
 
-        static public void SetGlobalScaleVectorWithoutLerp(Material mat, Vector2 vector)
+        static public void SetGlobalScaleVectorWithoutLerp(this Material mat, Vector2 vector)
         {
             mat.SetTextureScale(_cMaskTex, vector);
         }
@@ -298,7 +298,7 @@ namespace com.quavalia.vroom
         {
             return mat.GetTextureScale(_cMaskTex).x;
         }
-        static public Vector2 GetGlobalScaleVetorWithoutLerp(Material mat)
+        static public Vector2 GetGlobalScaleVetorWithoutLerp(this Material mat)
         {
              Vector2 scale = mat.GetTextureScale(_cMaskTex);
             return scale;
@@ -309,7 +309,7 @@ namespace com.quavalia.vroom
         /// accumulate. DeltaOffset scales it by each layer's tiling, so layers with different
         /// tiling move the same distance on the surface.
         /// </summary>
-        static public void SetGlobalOffset(Material mat, Vector2 offset)
+        static public void SetGlobalOffset(this Material mat, Vector2 offset)
         {
             if (mat.HasProperty(_cRedTex))
             {
@@ -338,7 +338,7 @@ namespace com.quavalia.vroom
         /// <summary>
         /// Only the mask offset is returned as the overall offset; the other layers may differ.
         /// </summary>
-        static public Vector2 GetGlobalOffset(Material mat)
+        static public Vector2 GetGlobalOffset(this Material mat)
         {
             return mat.GetTextureOffset(_cMaskTex);
         }
@@ -630,7 +630,7 @@ namespace com.quavalia.vroom
             return GetFloat(mat, "_HighlightIntensity");
         }
 
-        static public void SetHighlightIntensity(Material mat, float value)
+        static public void SetHighlightIntensity(this Material mat, float value)
         {
             SetFloat(mat, "_HighlightIntensity", value);
         }
@@ -640,7 +640,7 @@ namespace com.quavalia.vroom
             return GetColor(mat, "_HighlightColor");
         }
 
-        static public void SetHighlightColor(Material mat, Color color)
+        static public void SetHighlightColor(this Material mat, Color color)
         {
             SetColor(mat, "_HighlightColor", color);
         }

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// The app's log calls, passed to Unity's console.
+/// </summary>
+public static class DebugLog
+{
+	public static void Log(object message)
+	{
+		Debug.Log(message);
+	}
+
+	public static void LogWarning(object message)
+	{
+		Debug.LogWarning(message);
+	}
+
+	public static void LogError(object message)
+	{
+		Debug.LogError(message);
+	}
+}
