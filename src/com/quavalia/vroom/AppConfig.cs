@@ -16,12 +16,12 @@ namespace com.quavalia.vroom
 		/// <summary>
 		/// 接口列表地址 (GAME_INTERFACE_URL)
 		/// </summary>
-		public static readonly string kInterfaceURL = _Setting("GAME_INTERFACE_URL", "http://127.0.0.1:5080/interfaces");
+		public static string kInterfaceURL { get { return _Setting("GAME_INTERFACE_URL", "http://127.0.0.1:5080/interfaces"); } }
 
 		/// <summary>
 		/// 测试服务器接口列表地址 (GAME_INTERFACE_URL_TEST)
 		/// </summary>
-		public static readonly string kInterfaceURLTest = _Setting("GAME_INTERFACE_URL_TEST", "http://127.0.0.1:5080/interfaces");
+		public static string kInterfaceURLTest { get { return _Setting("GAME_INTERFACE_URL_TEST", "http://127.0.0.1:5080/interfaces"); } }
 
 		/// <summary>
 		/// 是否使用测试服务器
@@ -31,7 +31,7 @@ namespace com.quavalia.vroom
 		/// <summary>
 		/// 同步前 Ping 的服务器 IP (GAME_MASTER_SERVER_IP)，必须是数字 IPv4 地址
 		/// </summary>
-		public static readonly string MASTER_SERVER_IP = _Setting("GAME_MASTER_SERVER_IP", "127.0.0.1");
+		public static string MASTER_SERVER_IP { get { return _Setting("GAME_MASTER_SERVER_IP", "127.0.0.1"); } }
 
 		#endregion
 

@@ -18,6 +18,6 @@ namespace com.quavalia.vroom
 		/// <summary>
 		/// 样板房中铺贴区域根节点的名字（样板房根节点的子节点）
 		/// </summary>
-		public const string sRoomSceneMesh = "Mesh";
+		public const string sRoomSceneMesh = "Room";
 	}
 }
