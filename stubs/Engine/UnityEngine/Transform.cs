@@ -57,7 +57,7 @@ namespace UnityEngine
                 else
                 {
                     m_LocalPosition = parent.InverseTransformPoint(wp);
-                    m_LocalRotation = QMul(QInv(parent.rotation), wr);
+                    m_LocalRotation = QInv(parent.rotation) * wr;
                     m_LocalScale = Div(ws, parent.lossyScale);
                 }
             }
@@ -107,7 +107,7 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles
         {
-            get { return ToEuler(m_LocalRotation); }
+            get { return m_LocalRotation.eulerAngles; }
             set { m_LocalRotation = Quaternion.Euler(value); }
         }
 
@@ -121,13 +121,13 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get { return (object)m_Parent == null ? m_LocalRotation : QMul(m_Parent.rotation, m_LocalRotation); }
-            set { m_LocalRotation = (object)m_Parent == null ? value : QMul(QInv(m_Parent.rotation), value); }
+            get { return (object)m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
+            set { m_LocalRotation = (object)m_Parent == null ? value : QInv(m_Parent.rotation) * value; }
         }
 
         public Vector3 eulerAngles
         {
-            get { return ToEuler(rotation); }
+            get { return rotation.eulerAngles; }
             set { rotation = Quaternion.Euler(value); }
         }
 
@@ -151,93 +151,33 @@ namespace UnityEngine
         {
             Vector3 v = position;
             for (var t = this; (object)t != null; t = t.m_Parent)
-                v = Add(t.m_LocalPosition, QRot(t.m_LocalRotation, Mul(t.m_LocalScale, v)));
+                v = t.m_LocalPosition + t.m_LocalRotation * Mul(t.m_LocalScale, v);
             return v;
         }
 
         public Vector3 InverseTransformPoint(Vector3 position)
         {
             Vector3 v = (object)m_Parent == null ? position : m_Parent.InverseTransformPoint(position);
-            return Div(QRot(QInv(m_LocalRotation), Sub(v, m_LocalPosition)), m_LocalScale);
+            return Div(QInv(m_LocalRotation) * (v - m_LocalPosition), m_LocalScale);
         }
 
         public Vector3 InverseTransformDirection(Vector3 direction)
         {
-            return QRot(QInv(rotation), direction);
+            return QInv(rotation) * direction;
         }
 
-        // ---- maths (kept here so the transform depends only on the plain x/y/z/w fields) ----
+        // ---- maths ----
 
-        static Vector3 Add(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-        static Vector3 Sub(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         static Vector3 Mul(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         static float SafeDiv(float a, float b) { return b == 0f ? 0f : a / b; }
         static Vector3 Div(Vector3 a, Vector3 b) { return new Vector3(SafeDiv(a.x, b.x), SafeDiv(a.y, b.y), SafeDiv(a.z, b.z)); }
 
-        internal static Quaternion QMul(Quaternion a, Quaternion b)
-        {
-            return new Quaternion(
-                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-        }
-
-        internal static Quaternion QInv(Quaternion q)
+        static Quaternion QInv(Quaternion q)
         {
             float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
             if (n == 0f) return new Quaternion(0f, 0f, 0f, 1f);
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
 
-        internal static Vector3 QRot(Quaternion q, Vector3 v)
-        {
-            // v' = v + 2w(u x v) + 2(u x (u x v)), u = (x, y, z)
-            float tx = 2f * (q.y * v.z - q.z * v.y);
-            float ty = 2f * (q.z * v.x - q.x * v.z);
-            float tz = 2f * (q.x * v.y - q.y * v.x);
-            return new Vector3(
-                v.x + q.w * tx + (q.y * tz - q.z * ty),
-                v.y + q.w * ty + (q.z * tx - q.x * tz),
-                v.z + q.w * tz + (q.x * ty - q.y * tx));
-        }
-
-        // Unity's Euler order: Z, then X, then Y (q = qY * qX * qZ); angles in degrees, 0..360.
-        internal static Vector3 ToEuler(Quaternion q)
-        {
-            float x = q.x, y = q.y, z = q.z, w = q.w;
-            float n = x * x + y * y + z * z + w * w;
-            if (n == 0f) return new Vector3(0f, 0f, 0f);
-            float s = 2f / n;
-            float m00 = 1f - s * (y * y + z * z), m02 = s * (x * z + y * w);
-            float m10 = s * (x * y + z * w), m11 = 1f - s * (x * x + z * z), m12 = s * (y * z - x * w);
-            float m20 = s * (x * z - y * w), m22 = 1f - s * (x * x + y * y);
-            double ex, ey, ez;
-            double sx = -m12;
-            if (sx >= 0.99999)
-            {
-                ex = Math.PI / 2; ez = 0; ey = Math.Atan2(-m20, m00);
-            }
-            else if (sx <= -0.99999)
-            {
-                ex = -Math.PI / 2; ez = 0; ey = Math.Atan2(-m20, m00);
-            }
-            else
-            {
-                ex = Math.Asin(sx);
-                ey = Math.Atan2(m02, m22);
-                ez = Math.Atan2(m10, m11);
-            }
-            return new Vector3(Deg(ex), Deg(ey), Deg(ez));
-        }
-
-        static float Deg(double rad)
-        {
-            double d = rad * 180.0 / Math.PI;
-            d %= 360.0;
-            if (d < 0) d += 360.0;
-            if (d >= 359.9999 || d == 0) d = 0; // no -0
-            return (float)d;
-        }
     }
 }
