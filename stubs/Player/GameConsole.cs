@@ -118,9 +118,12 @@ public static class GameConsole
 
     // NAME is an object name or a path "A/B/C": C is the object, A and B are ancestors in that
     // order (not necessarily direct parents). "(Clone)" suffixes are ignored. The first active
-    // object in scene order wins.
+    // object in scene order wins; "NAME#N" takes the N-th (list items often share one name).
     static GameObject Find(string name)
     {
+        int nth = 1;
+        int hash = name.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
         string[] wanted = name.Split('/').Select(s => Bare(s.Trim())).Where(s => s.Length > 0).ToArray();
         if (wanted.Length == 0) return null;
         foreach (GameObject go in AllObjects())
@@ -129,7 +132,7 @@ public static class GameConsole
             int k = wanted.Length - 2;
             for (Transform p = go.transform.parent; p != null && k >= 0; p = p.parent)
                 if (Bare(p.name) == wanted[k]) k--;
-            if (k < 0) return go;
+            if (k < 0 && --nth == 0) return go;
         }
         return null;
     }

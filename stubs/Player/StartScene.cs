@@ -8,7 +8,7 @@ public static class StartScene
     const int UILayer = 5;
 
     // "UI Root" (UIRoot, ViewRoot) with "Camera" (Camera, UICamera), "FixedRoot", "NormalRoot",
-    // "PopupRoot" and "Splash"; "Main Camera"; "LeanTouch"; "AppManager".
+    // "PopupRoot" and "Splash"; "Main Camera"; "LeanTouch"; "AppManager"; "PavingManager".
     public static void Build()
     {
         // Lean Touch reads the mouse first in each frame, as its script order puts it.
@@ -54,6 +54,8 @@ public static class StartScene
         mainCam.cullingMask = ~(1 << UILayer);
 
         new GameObject("AppManager").AddComponent<AppManager>();
+        // Lays products on the room's surfaces where the user taps.
+        new GameObject("PavingManager").AddComponent<PavingManager>();
 
         uiRoot.AddComponent<ViewRoot>();
     }

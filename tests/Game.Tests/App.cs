@@ -24,11 +24,16 @@ namespace Game.Tests
 			get
 			{
 				if (_serverUrl == null) {
-					var server = Server.ServerHost.Start("http://127.0.0.1:0", NewFolder());
-					_serverUrl = server.Urls.First();
+					_serverUrl = StartServer();
 				}
 				return _serverUrl;
 			}
+		}
+
+		/// <summary>A backend stand-in of its own, with fresh state; answers its base URL.</summary>
+		public static string StartServer()
+		{
+			return Server.ServerHost.Start("http://127.0.0.1:0", NewFolder()).Urls.First();
 		}
 
 		public static string NewFolder()
@@ -39,13 +44,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>A fresh data folder and app state, with the server running; no scene yet.</summary>
-		public static string Prepare(string companyId = "1001", string masterServerIp = "127.0.0.1")
+		public static string Prepare(string companyId = "1001", string masterServerIp = "127.0.0.1", string serverUrl = null)
 		{
 			PlayerLoop.Reset();
 			ModelInfo.Clear();
 			string dataDir = NewFolder();
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
-			Environment.SetEnvironmentVariable("GAME_INTERFACE_URL", ServerUrl + "/interfaces");
+			Environment.SetEnvironmentVariable("GAME_INTERFACE_URL", (serverUrl ?? ServerUrl) + "/interfaces");
 			Environment.SetEnvironmentVariable("GAME_MASTER_SERVER_IP", masterServerIp);
 			if (companyId != null) {
 				File.WriteAllText(Path.Combine(dataDir, "company.json"), "{\"company_id\": \"" + companyId + "\", \"company_name\": \"示例公司\"}");
@@ -54,12 +59,37 @@ namespace Game.Tests
 		}
 
 		/// <summary>Prepares, builds the start scene and lets it run, as the player's start does.</summary>
-		public static string Start(string companyId = "1001", string masterServerIp = "127.0.0.1")
+		public static string Start(string companyId = "1001", string masterServerIp = "127.0.0.1", string serverUrl = null)
 		{
-			string dataDir = Prepare(companyId, masterServerIp);
+			string dataDir = Prepare(companyId, masterServerIp, serverUrl);
 			StartScene.Build();
 			PlayerLoop.Run(0.5f);
 			return dataDir;
+		}
+
+		/// <summary>
+		/// Opening a room counts a use on the server, so the room tests have a server stand-in of
+		/// their own and leave the counts the home tests check alone.
+		/// </summary>
+		public static readonly Lazy<string> RoomServerUrl = new Lazy<string>(StartServer);
+
+		/// <summary>Starts the app against the room tests' server, downloads and opens 现代客厅 (the fourth card).</summary>
+		public static string OpenRoom()
+		{
+			string dataDir = Start(serverUrl: RoomServerUrl.Value);
+			Do("click SceneItem_3");
+			WaitFor("SceneItem_3", "Open");
+			Do("click SceneItem_3");
+			WaitFor("FixedRoot", "View_Main");
+			return dataDir;
+		}
+
+		/// <summary>Lets the game run until `show NAME` contains the text (at most 10 s), as a user waits.</summary>
+		public static void WaitFor(string name, string text)
+		{
+			for (int i = 0; i < 20 && !Do("show " + name).Contains(text); i++) {
+				Do("wait 0.5");
+			}
 		}
 
 		public static string Do(string command)

@@ -4,7 +4,8 @@
 //    "components": [{"type": "ClassName", "field": value, ...}], "children": [ ... ]}
 // Values: numbers, strings (enum names too), booleans; [n, ...] for vectors/colours/rects/quaternions and for
 // lists/arrays; "@A/B" = the object at that path under the layout root ("@" = the root) given as GameObject,
-// Transform or the field type's component; "res:Path" = Resources.Load of that path; {...} = a plain class.
+// Transform or the field type's component; "res:Path" = Resources.Load of that path; {...} = a plain class, or for a
+// Material member {"shader": "Name", "name"?: "..."} = a new material with that registered shader.
 // Public fields, public settable properties and [SerializeField] fields are set; anything else is an error.
 using System;
 using System.Collections;
@@ -339,11 +340,27 @@ namespace UnityEngine
 
         static object Instance(JsonElement el, Type t, Context ctx, string where)
         {
+            if (t == typeof(Material)) return NewMaterial(el, ctx, where);
             if (typeof(Object).IsAssignableFrom(t) || t.IsPrimitive || t.IsAbstract || t == typeof(string))
                 throw Error(ctx, where, "an object for a " + t.Name);
             object inst = t.IsValueType ? Activator.CreateInstance(t) : Activator.CreateInstance(t, true);
             foreach (var p in el.EnumerateObject()) SetMember(inst, p.Name, p.Value, ctx, where);
             return inst;
+        }
+
+        static Material NewMaterial(JsonElement el, Context ctx, string where)
+        {
+            JsonElement s;
+            if (!el.TryGetProperty("shader", out s) || s.ValueKind != JsonValueKind.String) throw Error(ctx, where, "a material needs a \"shader\"");
+            var shader = Shader.Find(s.GetString());
+            if ((object)shader == null) throw Error(ctx, where, "no shader \"" + s.GetString() + "\"");
+            var mat = new Material(shader);
+            foreach (var p in el.EnumerateObject())
+            {
+                if (p.Name == "name") mat.name = p.Value.GetString();
+                else if (p.Name != "shader") throw Error(ctx, where, "a material takes only \"shader\" and \"name\", not \"" + p.Name + "\"");
+            }
+            return mat;
         }
 
         // ---- component types by short name ----

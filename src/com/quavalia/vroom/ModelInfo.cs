@@ -529,7 +529,7 @@ namespace com.quavalia.vroom
         {
             _Post((interfaces, info) =>
                 {
-                    RequestModel<StatisticsSceneRequestModel, StatisticsSceneResponseModel>(interfaces.body.statistics_scene, new StatisticsSceneRequestModel(info, roomSceneID), callback, false);
+                    RequestModel<StatisticsSceneRequestModel, StatisticsSceneResponseModel>(interfaces.body.statistics_scene, new StatisticsSceneRequestModel(info, roomSceneID), callback, true);
                 });
         }
 

@@ -87,7 +87,7 @@ namespace com.quavalia.vroom
             var roomScene = RoomSceneInfo.Read();
             if (roomScene.List != null && null != AppConfig.RoomSceneMeshRoot)
             {
-                roomScene.List.ForEach(item =>
+                new List<RoomSceneSchemeModel>(roomScene.List).ForEach(item =>
                     {
                         // The group object is the part of the area name before the first dash,
                         // e.g. "Floor-2" is found under "Floor".
@@ -230,7 +230,7 @@ namespace com.quavalia.vroom
             }
             if (roomScene.List != null && null != AppConfig.RoomSceneMeshRoot)
             {
-                roomScene.List.ForEach(item =>
+                new List<RoomSceneSchemeModel>(roomScene.List).ForEach(item =>
                     {
                         var groupAreaName = item.AreaName.Split('-')[0];
                         var groupArea = AppConfig.RoomSceneMeshRoot.Find(groupAreaName);
