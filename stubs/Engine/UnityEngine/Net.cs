@@ -203,6 +203,8 @@ namespace UnityEngine
         {
             IPAddress addr;
             if (address == null || !IPAddress.TryParse(address, out addr) || !IPAddress.IsLoopback(addr)) return;
+            // Only a ping that is really sent counts as pending I/O, so frames wait for its answer.
+            PlayerLoop.BeginIO();
             Task.Run(() =>
             {
                 try
@@ -220,6 +222,7 @@ namespace UnityEngine
                 catch (Exception)
                 {
                 }
+                PlayerLoop.EndIO();
             });
         }
 
