@@ -89,7 +89,7 @@ namespace Game.Tests
 		{
 			App.Start(serverUrl: App.RoomServerUrl.Value);
 			App.Do("click SceneItem_3");
-			App.Do("wait 1");
+			App.WaitFor("SceneItem_3", "Open");
 			string card = App.Do("show SceneItem_3");
 			Assert.Contains("Open", card);
 			Assert.DoesNotContain("Percent", card);
@@ -109,7 +109,7 @@ namespace Game.Tests
 
 			App.Do("click Home_Btn");
 			App.Do("click SceneItem_3");
-			App.Do("wait 2");
+			App.WaitFor("FixedRoot", "View_Main");
 			Assert.Equal(before + 2, ServerUses("1"));
 		}
 
@@ -241,7 +241,7 @@ namespace Game.Tests
 			App.Do("click Home_Btn");
 
 			App.Do("click SceneItem_3");
-			App.Do("wait 2");
+			App.WaitFor("FixedRoot", "View_Main");
 			var after = Mesh("DPH-01");
 			foreach (string p in new[] { "_RedTex", "_MaskTex", "_GlobalRotation", "_RedRotationSin", "_MaskTex.scale", "_MaskTex.offset" }) {
 				Assert.Equal(before[p], after[p]);
