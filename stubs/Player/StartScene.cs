@@ -8,7 +8,7 @@ public static class StartScene
     const int UILayer = 5;
 
     // "UI Root" (UIRoot, ViewRoot) with "Camera" (Camera, UICamera), "FixedRoot", "NormalRoot",
-    // "PopupRoot" and "Splash"; "Main Camera"; "LeanTouch"; "AppManager"; "PavingManager".
+    // "PopupRoot" and "Splash"; "Main Camera" (Camera, PanoramaCameraController); "LeanTouch"; "AppManager"; "PavingManager".
     public static void Build()
     {
         // Lean Touch reads the mouse first in each frame, as its script order puts it.
@@ -52,6 +52,8 @@ public static class StartScene
         mainCamObj.transform.position = new Vector3(0f, 1.5f, -5f);
         Camera mainCam = mainCamObj.AddComponent<Camera>();
         mainCam.cullingMask = ~(1 << UILayer);
+        // The room's look-around control: drag to turn, wheel to zoom, turns by itself in full screen.
+        mainCamObj.AddComponent<PanoramaCameraController>();
 
         new GameObject("AppManager").AddComponent<AppManager>();
         // Lays products on the room's surfaces where the user taps.

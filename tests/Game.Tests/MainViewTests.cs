@@ -179,10 +179,11 @@ namespace Game.Tests
 		{
 			OpenRoom();
 			string[] panels = { "Left_Container", "Right_Container", "Other_Widget", "Area_Widget" };
+			float yaw = Camera.main.transform.eulerAngles.y;
 			App.Do("click FullScreen_Btn");
 			string ui = App.Do("show View_Main");
 			Assert.All(panels, p => Assert.Equal(new[] { "alpha=0" }, States(ui, p)));
-			Assert.True(AppConfig.IsAutoRotateCamera);
+			Assert.NotEqual(yaw, Camera.main.transform.eulerAngles.y);
 
 			App.Do("click FullScreen_Btn");
 			ui = App.Do("show View_Main");
