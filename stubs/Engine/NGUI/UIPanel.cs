@@ -15,6 +15,5 @@ public class UIPanel : UIRect
     public int depth
     {
         get { return mDepth; }
-        set { mDepth = value; }
     }
 }

@@ -159,11 +159,6 @@ namespace UnityEngine
 
         // ---- messages ----
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             if (!activeInHierarchy) return;

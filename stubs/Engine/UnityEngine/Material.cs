@@ -45,7 +45,6 @@ namespace UnityEngine
         public Vector2 mainTextureScale
         {
             get { return GetTextureScale(MainTex); }
-            set { SetTextureScale(MainTex, value); }
         }
 
         // True when the property was set on this material or its shader declares it.

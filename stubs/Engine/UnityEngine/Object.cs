@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         internal string m_Name;
         internal bool m_Destroyed;
-        internal bool m_DontDestroyOnLoad;
 
         public string name
         {
@@ -68,11 +67,9 @@ namespace UnityEngine
             PlayerLoop.QueueDestroy(obj, t);
         }
 
+        // The player has one scene and never unloads it, so there is nothing to mark.
         public static void DontDestroyOnLoad(Object target)
         {
-            var c = target as Component;
-            if (c != null) target = c.gameObject;
-            if ((object)target != null) target.m_DontDestroyOnLoad = true;
         }
 
         // ---- finding ----
@@ -104,24 +101,9 @@ namespace UnityEngine
 
         // ---- instantiation ----
 
-        public static Object Instantiate(Object original)
-        {
-            return Clone(original, null, false);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Clone(original, null, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Clone(original, parent, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Clone(original, parent, worldPositionStays);
         }
 
         static Object Clone(Object original, Transform parent, bool worldPositionStays)

@@ -37,8 +37,7 @@ namespace UnityEngine
 
         public Collider collider { get { return m_Collider; } }
         public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-        public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-        public float distance { get { return m_Distance; } set { m_Distance = value; } }
+        public Vector3 point { get { return m_Point; } }
         // The hit across the box's two largest sides (by world length), each 0..1 from the box's
         // minimum corner; u runs along the lower-numbered local axis of the two.
         public Vector2 textureCoord { get { return m_UV; } }
@@ -137,31 +136,13 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material m_Shared;
-        [NonSerialized]
-        private bool m_Instanced;
 
         public bool enabled = true;
 
         public Material sharedMaterial
         {
             get { return m_Shared; }
-            set { m_Shared = value; m_Instanced = false; }
-        }
-
-        // The renderer's own copy of its material, made on first access, as Unity.
-        public Material material
-        {
-            get
-            {
-                if (!m_Instanced && m_Shared != null)
-                {
-                    m_Shared = new Material(m_Shared);
-                    m_Shared.name = m_Shared.name + " (Instance)";
-                    m_Instanced = true;
-                }
-                return m_Shared;
-            }
-            set { sharedMaterial = value; }
+            set { m_Shared = value; }
         }
     }
 

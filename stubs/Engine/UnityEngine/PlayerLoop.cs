@@ -3,7 +3,6 @@
 // deferred Destroy. Fixed game time step so runs repeat exactly; used by the console player and the tests.
 using System;
 using System.Collections;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
@@ -20,7 +19,6 @@ namespace UnityEngine
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         static readonly List<KeyValuePair<Object, double>> s_DestroyQueue = new List<KeyValuePair<Object, double>>();
-        static readonly ConcurrentQueue<Action> s_Posted = new ConcurrentQueue<Action>();
         static int s_PendingIO;
         static int s_IOFinished;
         static int s_LastIOEndFrame;
@@ -38,17 +36,11 @@ namespace UnityEngine
 
         // ---- frames ----
 
-        /// <summary>One frame: posted actions, Start, Update, coroutines, Invoke timers, LateUpdate,
+        /// <summary>One frame: Start, Update, coroutines, Invoke timers, LateUpdate,
         /// end-of-frame coroutines, destroy queue, Input.EndFrame, then Time.time += FrameTime.</summary>
         public static void Frame()
         {
             s_FrameCount++;
-            Action a;
-            while (s_Posted.TryDequeue(out a))
-            {
-                try { a(); }
-                catch (Exception e) { Debug.LogException(e); }
-            }
             RunStarts();
             RunMessage(m => m.Update);
             RunCoroutines(false);
@@ -75,7 +67,7 @@ namespace UnityEngine
             var clock = Stopwatch.StartNew();
             while (!QuitRequested && clock.Elapsed.TotalSeconds < 15)
             {
-                bool busy = PendingIO > 0 || !s_Posted.IsEmpty;
+                bool busy = PendingIO > 0;
                 if (!busy)
                 {
                     bool hadIO = Volatile.Read(ref s_IOFinished) != ioAtStart;
@@ -98,12 +90,6 @@ namespace UnityEngine
             Volatile.Write(ref s_LastIOEndFrame, s_FrameCount);
             Interlocked.Decrement(ref s_PendingIO);
             Interlocked.Increment(ref s_IOFinished);
-        }
-
-        /// <summary>Thread-safe: runs the action on the main thread at the start of the next frame.</summary>
-        public static void Post(Action a)
-        {
-            if (a != null) s_Posted.Enqueue(a);
         }
 
         /// <summary>Scene roots in creation order.</summary>
@@ -138,8 +124,6 @@ namespace UnityEngine
             Shutdown();
             s_Objects.Clear();
             s_Behaviours.Clear();
-            Action a;
-            while (s_Posted.TryDequeue(out a)) { }
             s_Time = 0;
             s_FrameCount = 0;
             s_LastIOEndFrame = 0;

@@ -145,8 +145,6 @@ namespace UnityEngine
             }
         }
 
-        public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
-
         public Vector3 TransformPoint(Vector3 position)
         {
             Vector3 v = position;

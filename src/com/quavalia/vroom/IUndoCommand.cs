@@ -15,12 +15,5 @@ namespace com.quavalia.vroom
 	/// </summary>
 	public interface IUndoCommandManager
 	{
-		void Clear();
-
-		void RecordCommand(IUndoCommand command);
-
-		void Undo();
-
-		void Redo();
 	}
 }

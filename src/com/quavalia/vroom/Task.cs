@@ -21,7 +21,7 @@ namespace com.quavalia.vroom
 		/// <summary>
 		/// 队列优先级，越大越先运行
 		/// </summary>
-		public int Priority { get; set; }
+		public int Priority { get; }
 
 		public Task(IEnumerator routine, bool autoStart = true)
 		{
