@@ -90,8 +90,11 @@ namespace Game.Tests
 		public void ExitAsksThenQuitsAndSavesTheSession()
 		{
 			string dataDir = App.Start();
+			bool fullScreen = Screen.fullScreen;
 			App.Do("key Escape");
 			Assert.Equal(new[] { "亲，要退出示例虚拟间吗？" }, App.Labels(App.Do("show PopupRoot"), "Content_Label"));
+			// On the desktop player Escape also switches between full screen and a window.
+			Assert.NotEqual(fullScreen, Screen.fullScreen);
 			App.Do("click No_Button");
 			Assert.False(PlayerLoop.QuitRequested);
 
