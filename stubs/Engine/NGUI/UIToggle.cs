@@ -10,23 +10,18 @@ public class UIToggle : MonoBehaviour
     public static UIToggle current;
 
     public int group = 0;
-    public bool optionCanBeNone = false;
-    // The state until the code sets one.
-    public bool startsActive = false;
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    bool mSet;
     bool mIsActive;
 
     // Turning one on turns the enabled others of its group off; a change fires onChange.
     public bool value
     {
-        get { return mSet ? mIsActive : startsActive; }
+        get { return mIsActive; }
         set
         {
             bool old = this.value;
-            mSet = true;
             mIsActive = value;
             if (old == value) return;
             if (value && group != 0)
@@ -60,7 +55,7 @@ public class UIToggle : MonoBehaviour
     void OnClick()
     {
         if (!enabled || UICamera.currentTouchID == -2) return;
-        if (value && group != 0 && !optionCanBeNone) return;
+        if (value && group != 0) return;
         value = !value;
     }
 }

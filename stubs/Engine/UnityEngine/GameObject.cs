@@ -1,15 +1,9 @@
-// Stand-in for UnityEngine.GameObject (Unity engine): active state, layer, tag, components, Find, SendMessage.
+// Stand-in for UnityEngine.GameObject (Unity engine): active state, layer, tag, components, Find.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
-    }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> m_Components = new List<Component>();
@@ -155,22 +149,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default(T);
-        }
-
-        // ---- messages ----
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!activeInHierarchy) return;
-            bool received = false;
-            foreach (var c in m_Components.ToArray())
-            {
-                var mb = c as MonoBehaviour;
-                if ((object)mb == null || mb.m_Destroyed) continue;
-                if (PlayerLoop.SendTo(mb, methodName, value)) received = true;
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver! (" + m_Name + ")");
         }
 
         // ---- finding ----

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         private static readonly HttpClient s_Client = new HttpClient();
 
@@ -62,8 +62,6 @@ namespace UnityEngine
                 return m_Bundle;
             }
         }
-
-        public void Dispose() { }
 
         private void Start(WWWForm form)
         {

@@ -522,14 +522,6 @@ namespace UnityEngine
             return found;
         }
 
-        internal static bool SendTo(MonoBehaviour mb, string methodName, object value)
-        {
-            var m = FindMethod(mb.GetType(), methodName, -1);
-            if (m == null) return false;
-            Call(mb, m, m.GetParameters().Length == 1 ? new object[] { value } : null);
-            return true;
-        }
-
         static object Call(MonoBehaviour mb, MethodInfo m, object[] args)
         {
             if (m == null) return null;

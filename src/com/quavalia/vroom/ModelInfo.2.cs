@@ -38,7 +38,7 @@ namespace com.quavalia.vroom
 		}
 
 		/// <summary>
-		/// Full constructor; the other two leave Scale, Offset and Rotation at their defaults, zero
+		/// Full constructor; the other three leave Scale, Offset and Rotation at their defaults, zero
 		/// vectors and 0, so callers that need a visible scale must set it.
 		/// </summary>
 		public TextureInfo(UnityEngine.Texture texture, UnityEngine.Vector2 size, UnityEngine.Vector2 scale, UnityEngine.Vector2 offset, float rotation)
