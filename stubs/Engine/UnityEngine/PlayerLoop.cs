@@ -275,17 +275,7 @@ namespace UnityEngine
             if ((object)c != null)
             {
                 var mb = c as MonoBehaviour;
-                if ((object)mb != null)
-                {
-                    StopCoroutines(mb);
-                    if (mb.m_OnEnableCalled)
-                    {
-                        mb.m_OnEnableCalled = false;
-                        Call(mb, Messages(mb).OnDisable, null);
-                    }
-                    if (mb.m_Awoken) Call(mb, Messages(mb).OnDestroy, null);
-                    s_Behaviours.Remove(mb);
-                }
+                if ((object)mb != null) DestroyBehaviour(mb);
                 c.m_Destroyed = true;
                 if ((object)c.m_GameObject != null) c.m_GameObject.m_Components.Remove(c);
                 return;
@@ -298,17 +288,25 @@ namespace UnityEngine
             foreach (var c in go.m_Components.ToArray())
             {
                 var mb = c as MonoBehaviour;
-                if ((object)mb != null && !mb.m_Destroyed)
-                {
-                    StopCoroutines(mb);
-                    if (mb.m_Awoken) Call(mb, Messages(mb).OnDestroy, null);
-                    s_Behaviours.Remove(mb);
-                }
+                if ((object)mb != null && !mb.m_Destroyed) DestroyBehaviour(mb);
                 c.m_Destroyed = true;
             }
             foreach (var child in go.m_Transform.m_Children.ToArray()) DestroyTree(child.m_GameObject);
             go.m_Destroyed = true;
             s_Objects.Remove(go);
+        }
+
+        // A destroyed object's OnDisable has already run (Deactivate), so only a component gets it here.
+        static void DestroyBehaviour(MonoBehaviour mb)
+        {
+            StopCoroutines(mb);
+            if (mb.m_OnEnableCalled)
+            {
+                mb.m_OnEnableCalled = false;
+                Call(mb, Messages(mb).OnDisable, null);
+            }
+            if (mb.m_Awoken) Call(mb, Messages(mb).OnDestroy, null);
+            s_Behaviours.Remove(mb);
         }
 
         // ---- Start / Update / LateUpdate ----
@@ -464,7 +462,7 @@ namespace UnityEngine
             foreach (var e in due)
             {
                 if (!Object.IsAlive(e.Target)) continue;
-                var m = FindMethod(e.Target.GetType(), e.Method, 0);
+                var m = FindMethod(e.Target.GetType(), e.Method);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + e.Target.GetType().Name + "." + e.Method + " couldn't be called.");
                 else Call(e.Target, m, null);
             }
@@ -488,35 +486,31 @@ namespace UnityEngine
             {
                 s = new MessageSet
                 {
-                    Awake = FindMethod(t, "Awake", 0),
-                    OnEnable = FindMethod(t, "OnEnable", 0),
-                    Start = FindMethod(t, "Start", 0),
-                    Update = FindMethod(t, "Update", 0),
-                    LateUpdate = FindMethod(t, "LateUpdate", 0),
-                    OnDisable = FindMethod(t, "OnDisable", 0),
-                    OnDestroy = FindMethod(t, "OnDestroy", 0),
+                    Awake = FindMethod(t, "Awake"),
+                    OnEnable = FindMethod(t, "OnEnable"),
+                    Start = FindMethod(t, "Start"),
+                    Update = FindMethod(t, "Update"),
+                    LateUpdate = FindMethod(t, "LateUpdate"),
+                    OnDisable = FindMethod(t, "OnDisable"),
+                    OnDestroy = FindMethod(t, "OnDestroy"),
                 };
                 s_MessageSets[t] = s;
             }
             return s;
         }
 
-        // Most derived declaration wins; private methods of base classes count too. paramCount -1 = 0 or 1.
-        static MethodInfo FindMethod(Type type, string name, int paramCount)
+        // The parameterless method; the most derived declaration wins, private methods of base classes count too.
+        static MethodInfo FindMethod(Type type, string name)
         {
-            string key = type.AssemblyQualifiedName + "|" + name + "|" + paramCount;
+            string key = type.AssemblyQualifiedName + "|" + name;
             MethodInfo found;
             if (s_Methods.TryGetValue(key, out found)) return found;
-            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+            for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
             {
                 foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (m.Name != name || m.IsGenericMethodDefinition) continue;
-                    int n = m.GetParameters().Length;
-                    if (paramCount >= 0 ? n != paramCount : n > 1) continue;
-                    if (found == null || (paramCount < 0 && n > found.GetParameters().Length)) found = m;
+                    if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length == 0) found = m;
                 }
-                if (found != null) break;
             }
             s_Methods[key] = found;
             return found;
