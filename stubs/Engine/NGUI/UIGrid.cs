@@ -3,16 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public class UIGrid : MonoBehaviour
+// What UIGrid and UITable share: they lay out their children at start and, when asked, on the next update.
+public abstract class UIWidgetContainer : MonoBehaviour
 {
-    public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    // Cells per row; 0 puts every child in one row.
-    public int maxPerLine = 0;
-
     bool mReposition;
 
-    // Lays the children out on the next update.
     public bool repositionNow
     {
         set
@@ -27,19 +22,44 @@ public class UIGrid : MonoBehaviour
 
     void Start()
     {
+        mReposition = false;
         Reposition();
     }
 
     void Update()
     {
-        if (mReposition) Reposition();
+        if (mReposition)
+        {
+            mReposition = false;
+            Reposition();
+        }
     }
 
-    // Active children in name order, row by row: x = column * cellWidth, y = -row * cellHeight.
-    public void Reposition()
+    protected abstract void Reposition();
+
+    protected List<Transform> ActiveChildrenByName()
     {
-        mReposition = false;
-        List<Transform> children = UITable.ActiveChildrenByName(transform);
+        List<Transform> children = new List<Transform>();
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            Transform child = transform.GetChild(i);
+            if (child.gameObject.activeSelf) children.Add(child);
+        }
+        return children.OrderBy(t => t.name, System.StringComparer.Ordinal).ToList();
+    }
+}
+
+public class UIGrid : UIWidgetContainer
+{
+    public float cellWidth = 200f;
+    public float cellHeight = 200f;
+    // Cells per row; 0 puts every child in one row.
+    public int maxPerLine = 0;
+
+    // Active children in name order, row by row: x = column * cellWidth, y = -row * cellHeight.
+    protected override void Reposition()
+    {
+        List<Transform> children = ActiveChildrenByName();
         for (int i = 0; i < children.Count; i++)
         {
             int col = maxPerLine > 0 ? i % maxPerLine : i;
@@ -50,43 +70,17 @@ public class UIGrid : MonoBehaviour
     }
 }
 
-public class UITable : MonoBehaviour
+public class UITable : UIWidgetContainer
 {
-    bool mReposition;
-
-    // Lays the children out on the next update.
-    public bool repositionNow
-    {
-        set
-        {
-            if (value)
-            {
-                mReposition = true;
-                enabled = true;
-            }
-        }
-    }
-
     // The active children in name order.
     public List<Transform> GetChildList()
     {
-        return ActiveChildrenByName(transform);
-    }
-
-    void Start()
-    {
-        Reposition();
-    }
-
-    void Update()
-    {
-        if (mReposition) Reposition();
+        return ActiveChildrenByName();
     }
 
     // One column in name order, each child below the previous one by its widget's height.
-    public void Reposition()
+    protected override void Reposition()
     {
-        mReposition = false;
         float y = 0f;
         foreach (Transform child in GetChildList())
         {
@@ -95,16 +89,5 @@ public class UITable : MonoBehaviour
             UIWidget widget = child.GetComponent<UIWidget>();
             if (widget != null) y -= widget.height;
         }
-    }
-
-    internal static List<Transform> ActiveChildrenByName(Transform parent)
-    {
-        List<Transform> children = new List<Transform>();
-        for (int i = 0; i < parent.childCount; i++)
-        {
-            Transform child = parent.GetChild(i);
-            if (child.gameObject.activeSelf) children.Add(child);
-        }
-        return children.OrderBy(t => t.name, System.StringComparer.Ordinal).ToList();
     }
 }
