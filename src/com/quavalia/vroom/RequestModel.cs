@@ -77,9 +77,6 @@ namespace com.quavalia.vroom
 
 			if (null != www) {
 				yield return www;
-				while (!www.isDone) {
-					yield return null;
-				}
 				error = www.error;
 			}
 
