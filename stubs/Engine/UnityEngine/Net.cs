@@ -110,7 +110,7 @@ namespace UnityEngine
                     if (!response.IsSuccessStatusCode)
                     {
                         m_Bytes = body;
-                        throw new HttpStatusFailure((int)response.StatusCode + " " + response.ReasonPhrase);
+                        throw new HttpRequestException((int)response.StatusCode + " " + response.ReasonPhrase);
                     }
                     return body;
                 }
@@ -154,16 +154,11 @@ namespace UnityEngine
             return path;
         }
 
-        internal static bool IsLoopback(string host)
+        private static bool IsLoopback(string host)
         {
             if (string.Equals(host, "localhost", StringComparison.OrdinalIgnoreCase)) return true;
             IPAddress ip;
             return IPAddress.TryParse(host, out ip) && ip.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && IPAddress.IsLoopback(ip);
-        }
-
-        private sealed class HttpStatusFailure : Exception
-        {
-            public HttpStatusFailure(string message) : base(message) { }
         }
     }
 
