@@ -70,21 +70,9 @@ namespace Server
             app.Map("/api/interfaces", ctx => Interfaces(ctx));
 
             foreach (var name in new[] { "paving_type", "product_type", "style_type", "room_type" })
-            {
-                string n = name;
-                app.Map("/api/" + n, ctx => Reply(ctx, 200, "ok", data.Global(n, Host(ctx))));
-            }
+                app.Map("/api/" + name, ctx => Reply(ctx, 200, "ok", data.Global(name, Host(ctx))));
             foreach (var name in new[] { "goods_class", "goods_common", "paving_category" })
-            {
-                string n = name;
-                app.Map("/api/" + n, async ctx =>
-                {
-                    var p = await ReadParams(ctx.Request);
-                    string company = Get(p, "company_id");
-                    if (company == "") { await Reply(ctx, 400, "company_id required", null); return; }
-                    await Reply(ctx, 200, "ok", data.ForCompany(n, company, Host(ctx)));
-                });
-            }
+                MapForCompany(app, name, (ctx, p, company) => Reply(ctx, 200, "ok", data.ForCompany(name, company, Host(ctx))));
             app.Map("/api/offcial_resource_dir", ctx =>
             {
                 string h = Host(ctx);
@@ -99,11 +87,8 @@ namespace Server
                 return Reply(ctx, 200, "ok", body);
             });
 
-            app.Map("/api/room_scene", async ctx =>
+            MapForCompany(app, "room_scene", async (ctx, p, company) =>
             {
-                var p = await ReadParams(ctx.Request);
-                string company = Get(p, "company_id");
-                if (company == "") { await Reply(ctx, 400, "company_id required", null); return; }
                 var list = data.ForCompany("room_scene", company, Host(ctx)).AsArray();
                 foreach (var item in list)
                 {
@@ -113,11 +98,9 @@ namespace Server
                 await Reply(ctx, 200, "ok", list);
             });
 
-            app.Map("/api/statistics_scene", async ctx =>
+            MapForCompany(app, "statistics_scene", async (ctx, p, company) =>
             {
-                var p = await ReadParams(ctx.Request);
-                string company = Get(p, "company_id"), scene = Get(p, "scene_id");
-                if (company == "") { await Reply(ctx, 400, "company_id required", null); return; }
+                string scene = Get(p, "scene_id");
                 var item = data.FindScene(company, scene);
                 if (item == null) { await Reply(ctx, 404, "unknown scene: " + scene, null); return; }
                 long uses = state.CountUse(company, scene);
@@ -125,11 +108,9 @@ namespace Server
                 await Reply(ctx, 200, "ok", new JsonObject { ["scene_id"] = scene, ["use_num"] = total.ToString() });
             });
 
-            app.Map("/api/panorama_add", async ctx =>
+            MapForCompany(app, "panorama_add", async (ctx, p, company) =>
             {
-                var p = await ReadParams(ctx.Request);
-                string company = Get(p, "company_id"), scene = Get(p, "scene_id");
-                if (company == "") { await Reply(ctx, 400, "company_id required", null); return; }
+                string scene = Get(p, "scene_id");
                 if (data.FindScene(company, scene) == null) { await Reply(ctx, 404, "unknown scene: " + scene, null); return; }
                 var images = new Dictionary<string, byte[]>();
                 foreach (var face in StateStore.ImageNames)
@@ -143,20 +124,14 @@ namespace Server
                 await Reply(ctx, 200, "ok", PanoramaBody(item, Host(ctx)));
             });
 
-            app.Map("/api/panorama", async ctx =>
+            MapForCompany(app, "panorama", async (ctx, p, company) =>
             {
-                var p = await ReadParams(ctx.Request);
-                string company = Get(p, "company_id");
-                if (company == "") { await Reply(ctx, 400, "company_id required", null); return; }
                 var item = state.GetPanorama(company, Get(p, "scene_id"), Get(p, "user_id"));
                 await Reply(ctx, 200, "ok", item == null ? null : PanoramaBody(item, Host(ctx)));
             });
 
-            app.Map("/api/is_use_panorama", async ctx =>
+            MapForCompany(app, "is_use_panorama", async (ctx, p, company) =>
             {
-                var p = await ReadParams(ctx.Request);
-                string company = Get(p, "company_id");
-                if (company == "") { await Reply(ctx, 400, "company_id required", null); return; }
                 bool used = state.GetPanorama(company, Get(p, "scene_id"), Get(p, "user_id")) != null;
                 await Reply(ctx, 200, "ok", new JsonObject { ["result"] = used });
             });
@@ -199,6 +174,18 @@ namespace Server
 
             app.StartAsync().GetAwaiter().GetResult();
             return app;
+        }
+
+        // An endpoint that needs company_id: without one it answers 400.
+        static void MapForCompany(WebApplication app, string name, Func<HttpContext, Dictionary<string, string>, string, Task> handle)
+        {
+            app.Map("/api/" + name, async ctx =>
+            {
+                var p = await ReadParams(ctx.Request);
+                string company = Get(p, "company_id");
+                if (company == "") { await Reply(ctx, 400, "company_id required", null); return; }
+                await handle(ctx, p, company);
+            });
         }
 
         static Task Interfaces(HttpContext ctx)
