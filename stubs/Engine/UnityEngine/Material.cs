@@ -107,7 +107,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Shader> s_Registry = new Dictionary<string, Shader>(StringComparer.Ordinal);
         private static readonly SortedDictionary<string, object> s_Globals = new SortedDictionary<string, object>(StringComparer.Ordinal);
 
-        // The material properties the app's tile shaders take (the names src reads and writes).
+        // The material properties the app's tile shaders (all registered shaders) take: the names src reads and writes.
         private static readonly string[] s_TileProperties =
         {
             "_MainTex", "_MaskTex", "_RedTex", "_GreenTex", "_BlueTex", "_BlackTex",
@@ -119,12 +119,10 @@ namespace UnityEngine
             "_ShowBrickJoint", "_BrickJointColor", "_UseDefaultLightIntensity", "_HighlightIntensity", "_HighlightColor",
         };
 
-        private readonly HashSet<string> m_Properties = new HashSet<string>(StringComparer.Ordinal);
-
         static Shader()
         {
-            Register("AC/Diffuse/AlphaMask", s_TileProperties);
-            Register("AC/ARGB", s_TileProperties);
+            foreach (string name in new[] { "AC/Diffuse/AlphaMask", "AC/ARGB" })
+                s_Registry[name] = new Shader(name);
         }
 
         private Shader(string name)
@@ -132,33 +130,13 @@ namespace UnityEngine
             this.name = name;
         }
 
-        internal bool Declares(string property) { return m_Properties.Contains(property); }
-
-        // Adds a shader to the registry (or more declared properties to a registered one) and returns it.
-        public static Shader Register(string name, params string[] properties)
-        {
-            lock (s_Registry)
-            {
-                Shader s;
-                if (!s_Registry.TryGetValue(name, out s))
-                {
-                    s = new Shader(name);
-                    s_Registry[name] = s;
-                }
-                if (properties != null) s.m_Properties.UnionWith(properties);
-                return s;
-            }
-        }
+        internal bool Declares(string property) { return Array.IndexOf(s_TileProperties, property) >= 0; }
 
         // The registered shader of that name, or a real null (there are no shader files).
         public static Shader Find(string name)
         {
-            if (name == null) return null;
-            lock (s_Registry)
-            {
-                Shader s;
-                return s_Registry.TryGetValue(name, out s) ? s : null;
-            }
+            Shader s;
+            return name != null && s_Registry.TryGetValue(name, out s) ? s : null;
         }
 
         public static void SetGlobalFloat(string name, float value) { s_Globals[name] = value; }
