@@ -164,9 +164,8 @@ namespace UnityEngine
         {
             get
             {
-                foreach (Camera c in Object.FindObjectsOfType<Camera>())
-                    if (c != null && c.enabled && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera")
-                        return c;
+                foreach (Camera c in allCameras)
+                    if (c.gameObject.tag == "MainCamera") return c;
                 return null;
             }
         }
