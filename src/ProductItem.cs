@@ -232,12 +232,14 @@ public class ProductItem : MonoBehaviour
     }
     void TurnOn()
     {
-        _border.SetActive(true);
+        if (_border != null)
+            _border.SetActive(true);
         _value = true;
     }
     void TurnOff()
     {
-        _border.SetActive(false);
+        if (_border != null)
+            _border.SetActive(false);
         _value = false;
     }
     void OnEnable() {}
