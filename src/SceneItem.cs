@@ -98,6 +98,7 @@ public class SceneItem : MonoBehaviour
 			}
 			else
 			{
+				_sceneTexture.mainTexture = Global.Thumbnail;
 				_roomScene.GetDisplayName(st => {
 					DebugLog.Log(st);
 				});
@@ -133,6 +134,8 @@ public class SceneItem : MonoBehaviour
         //Check if has Selected One RoomScene Not for valuse changed tigger!! 
         if(ViewHome.Instance.CurrentRoomScene == _roomScene && !ViewHome.Instance.CurSceneItem.Value)
         {
+            // This item now shows the current room, so a tap on another item deselects it.
+            ViewHome.Instance.CurSceneItem = this;
             _mValue = true;
             SwitchSelectBoder(true);
         }
@@ -199,6 +202,9 @@ public class SceneItem : MonoBehaviour
     }
 	private void OnRoomSceneButtonClick(GameObject eventObj)
 	{
+        // A tap while the progress sprite shows is ignored here too, so the current room stays.
+        if (_percentSprite.gameObject.activeSelf)
+            return;
         OnSceneButtonClick(eventObj);
         ViewHome.Instance.CurrentRoomScene = _roomScene;
         if (!_roomScene.IsDownloaded())

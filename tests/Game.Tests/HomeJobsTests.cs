@@ -1,5 +1,6 @@
 using System.IO;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using com.quavalia.vroom;
 using UnityEngine;
 using Xunit;
@@ -47,6 +48,7 @@ namespace Game.Tests
 		public void FilterBySpaceAndSortByPopularity()
 		{
 			App.Start();
+			App.Do("click SceneItem_0");
 			App.Do("click Filter_Button");
 			App.Do("click Space_Toggle");
 			App.Do("click Category_Table/KT");
@@ -56,6 +58,9 @@ namespace Game.Tests
 			App.Do("click Sort_Toggle");
 			App.Do("click Category_Table/Popularity");
 			Assert.Equal(new[] { "现代客厅", "欧式客厅", "现代卫生间", "欧式卫生间" }, App.SceneNames());
+			// The chosen room moved to the fourth card, which keeps its border until another is tapped.
+			App.Do("click SceneItem_1");
+			Assert.Single(Regex.Matches(App.Do("show Scenes_Content"), "Border"));
 		}
 
 		[Fact]
