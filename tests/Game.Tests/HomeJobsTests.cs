@@ -110,5 +110,16 @@ namespace Game.Tests
 			Assert.True(File.Exists(Path.Combine(dataDir, "client.json")));
 			Assert.True(File.Exists(AppConfig.ServerDataDirectory + "RoomSceneResponseModel.json"));
 		}
+
+		[Fact]
+		public void AToastClosedEarlyLeavesTheNextPopupOpen()
+		{
+			App.Start();
+			PopupsManager.ShowToastShortTime("提示");
+			PopupsManager.Close();
+			App.Do("click Exit_Button");
+			App.Do("wait 2");
+			Assert.Equal(new[] { "亲，要退出示例虚拟间吗？" }, App.Labels(App.Do("show PopupRoot"), "Content_Label"));
+		}
 	}
 }

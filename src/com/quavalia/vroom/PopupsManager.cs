@@ -58,19 +58,22 @@ namespace com.quavalia.vroom
 		{
 			if (Show(PopupsType.ToastWithoutImage, string.Empty, text, 0, "Yes", "No"))
 			{
-				CoroutineManager.Excute(_DelayClose(duration));
+				CoroutineManager.Excute(_DelayClose(_lastShowObject, duration));
 			}
 		}
 
 		/// <summary>
-		/// Close destroys whatever popup is current when the timer ends. If the toast is closed
-		/// early and another popup is opened, that popup closes instead.
+		/// Closes the toast when the timer ends, if it is still the current popup. If the toast is
+		/// closed early and another popup is opened, that popup stays.
 		/// </summary>
-		private static IEnumerator _DelayClose(float duration)
+		private static IEnumerator _DelayClose(GameObject toast, float duration)
 		{
 			yield return new WaitForSeconds(duration);
 			
-			Close();
+			if (_lastShowObject == toast)
+			{
+				Close();
+			}
 		}
 
 		public static void ShowAlert(string text, string buttonText = "知道了", System.Action callback = null)
