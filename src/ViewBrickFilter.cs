@@ -43,6 +43,7 @@ public class ViewBrickFilter : BaseView
 		InitWidgets();
 		// Instance is set after the widgets are looked up and before the area list is requested.
 		Instance = this;
+		ModelManager.onLogoutEvent += OnCloseWindow;
 		InitWindow();
 	}
 
@@ -53,7 +54,7 @@ public class ViewBrickFilter : BaseView
 			if (null != sceneAreaList && sceneAreaList.Count > 0)
 			{
 				// With a null or empty list no toggles are built, and _curSceneAreaItemToggle
-				// stays null, so a colour click would then throw.
+				// stays null, so a colour click then applies to no area.
 				InitBricks(sceneAreaList);
 			}
 		});
@@ -152,13 +153,17 @@ public class ViewBrickFilter : BaseView
 			{
 				BrickColorToggle cpColor = btn.gameObject.GetComponent<BrickColorToggle>();
 				Color cur = cpColor.CurBrickColor;
-				// Selects each colour button whose colour equals the area's current brick colour;
-				// buttons that do not match are not cleared here.
+				// Selects the colour button whose colour equals the area's current brick colour and
+				// clears the others.
 				if (cur == eventObj.GetSceneAreaBrickColor())
 				{
 					_curColor = cpColor;
 					_curColor.Value = true;
 					_curColor.SceneAreaItemModel = _curSceneAreaItemToggle.SceneAreaItemModel;
+				}
+				else
+				{
+					cpColor.Value = false;
 				}
 			}
 		}
@@ -175,8 +180,11 @@ public class ViewBrickFilter : BaseView
 
 		_curColor = col;
 		_curColor.Value = true;
-		// Ties the chosen colour to the selected area; throws if no area toggle exists yet.
-		_curColor.SceneAreaItemModel = _curSceneAreaItemToggle.SceneAreaItemModel;
+		// Ties the chosen colour to the selected area, when there is one.
+		if (null != _curSceneAreaItemToggle)
+		{
+			_curColor.SceneAreaItemModel = _curSceneAreaItemToggle.SceneAreaItemModel;
+		}
 	}
 
 	private void OnBlackButtonClick(ViewFrame.ViewWidget eventObj)

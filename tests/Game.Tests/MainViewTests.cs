@@ -149,6 +149,8 @@ namespace Game.Tests
 
 			App.Do("click White_Color");
 			App.Do("click Brick_Grid/Prefab_BrickItem#2");
+			// The second area has no joint: only "no joint" is chosen.
+			Assert.Equal(new[] { "None_Color" }, Regex.Matches(App.Do("show Check_Container").Replace("\r", ""), "(\\w+)\n\\s+Selected").Select(m => m.Groups[1].Value));
 			App.Do("click Black_Color");
 			string room = App.Do("room");
 			Assert.Contains("QQZ-01  material=QQZ-01  shader=AC/Diffuse/AlphaMask\n    _BrickJointColor = RGBA(1, 1, 1, 1)\n    _ShowBrickJoint = 1", room.Replace("\r", ""));
