@@ -90,7 +90,8 @@ public class ViewHome : BaseView
 	{
 		base.InitWindowOnAwake();
 		Instance = this;
-
+		// Removed again in OnDestroy.
+		ModelManager.onLogoutEvent += OnCloseWindow;
 	}
 
 	void Start()
@@ -263,8 +264,8 @@ public class ViewHome : BaseView
 	{
 		mCurRooms = roomScenes;
 
-		// The list indexes run from -Count to 0, e.g. 5 rooms give -5..0.
-		mScenesContent.minIndex = -mCurRooms.Count;
+		// The list indexes run from -(Count-1) to 0, e.g. 5 rooms give -4..0.
+		mScenesContent.minIndex = -mCurRooms.Count + 1;
 		mScenesContent.maxIndex = 0;
 		mScenesContent.InitializeRooms(roomScenes);
 		// The callback is set after InitializeRooms, so items that call it during that step do not
@@ -274,7 +275,8 @@ public class ViewHome : BaseView
 
 	private void InitializeItem(Transform go, int realIndex)
 	{
-		go.GetComponent<SceneItem>().InitRoomScene(mCurRooms[realIndex], false);
+		// realIndex runs from 0 down to minIndex, so room -realIndex is shown.
+		go.GetComponent<SceneItem>().InitRoomScene(mCurRooms[-realIndex], false);
 	}
 
 	#endregion

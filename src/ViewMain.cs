@@ -123,6 +123,7 @@ public class ViewMain : BaseView
 	{
 		base.InitWindowOnAwake();
 		Instance = this;
+		ModelManager.onLogoutEvent += OnCloseWindow;
 		InitContainer();
 	}
 
@@ -945,7 +946,11 @@ public class ViewMain : BaseView
 
 	private void OnPaveTitleButtonClick( ViewWidget eventObj )
 	{
-		ViewPaveFilter.Instance.SwitchTweeners( true );
+		// The pave filter is created with the first product picked (InitCurPave).
+		if( !isFirstShowPaveCategories )
+		{
+			ViewPaveFilter.Instance.SwitchTweeners( true );
+		}
 	}
 	#endregion
 
@@ -978,8 +983,8 @@ public class ViewMain : BaseView
 
 	private void InitializeItem( Transform go, int realIndex )
 	{
-		// realIndex must be inside _curGoodList, or the indexer throws.
-		go.GetComponent<ProductItem>().SetProtuct( _curGoodList[realIndex], realIndex );
+		// realIndex runs from 0 down to minIndex, so product -realIndex is shown.
+		go.GetComponent<ProductItem>().SetProtuct( _curGoodList[-realIndex], -realIndex );
 	}
 
 	#endregion
@@ -1214,10 +1219,11 @@ public class ViewMain : BaseView
 	#endregion
 
 	/// <summary>
-	/// Removes the logout handler so a destroyed view is not asked to close itself.
+	/// Removes the logout and undo handlers so a destroyed view is not called.
 	/// </summary>
 	private void OnDestroy()
 	{
 		ModelManager.onLogoutEvent -= OnCloseWindow;
+		UndoCommandManager.Instance.onUndoStateChanged -= OnSetUndoButtonStatue;
 	}
 }

@@ -16,8 +16,9 @@ public class WrapContentBase : MonoBehaviour
 	public int maxIndex = 0;
 
 	/// <summary>
-	/// Re-binds an item to the entry realIndex (0-based) when the list recycles it; this list shows every entry
-	/// at once, so it does not recycle items after InstantiateItems has bound them.
+	/// Re-binds an item to the entry -realIndex when the list recycles it (realIndex runs from 0 down to minIndex, as
+	/// in NGUI's vertical wrap content); this list shows every entry at once, so it does not recycle items after
+	/// InstantiateItems has bound them.
 	/// </summary>
 	public WrapContentBase.OnInitializeItem onInitializeItem;
 
