@@ -39,6 +39,7 @@ public class ViewProductCatalogFilter : BaseView
         base.InitWindowOnAwake ();
         Type = ViewType.Normal;
         Instance = this;
+        ModelManager.onLogoutEvent += OnCloseWindow;
     }
 
     void Start ()
@@ -166,12 +167,14 @@ public class ViewProductCatalogFilter : BaseView
 
         ViewMain.Instance.CatalogButtonAction (_currentFristToggle.Categories);
 
-        // A first-level entry with no children is a final choice, so the panel closes; with
-        // children, the second-level selection resets.
+        // A first-level entry with no children is a final choice, so the old second level goes and
+        // the panel closes; with children, the second-level selection resets.
         if (eventObj.Categories.stc_children != null && eventObj.Categories.stc_children.Count > 0) {
             InitSecondCatalogSeries (eventObj.Categories.stc_children,1);
             _currentSecondToggle = null;
         } else {
+            InitSecondCatalogSeries (new List<GoodsClassItemModel> (), 1);
+            _currentSecondToggle = null;
             SwitchTweeners (false);
         }
     }

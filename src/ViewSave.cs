@@ -59,6 +59,7 @@ public class ViewSave : BaseView {
     {
         // Set UI type
         Type = ViewType.Normal;
+        ModelManager.onLogoutEvent += OnCloseWindow;
     }
 
     /// <summary>
@@ -287,7 +288,7 @@ public class ViewSave : BaseView {
 
 	void OnDestroy()
 	{
-		// Unsubscribes only. Removing a handler that was never added is harmless for a C# event.
+		// Unsubscribes from the logout event so it does not call a destroyed view.
 		ModelManager.onLogoutEvent -= OnCloseWindow;
 	}
 	#endregion

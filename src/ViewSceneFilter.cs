@@ -47,6 +47,7 @@ public class ViewSceneFilter : BaseView
         base.InitWindowOnAwake();
         Type = ViewType.Normal;
         Instance = this;
+        ModelManager.onLogoutEvent += OnCloseWindow;
     }
     #endregion
 

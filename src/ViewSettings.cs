@@ -32,6 +32,7 @@ public class ViewSettings : ViewFrame.BaseView
     {
         base.InitWindowOnAwake();
         Type = ViewType.Normal;
+        ModelManager.onLogoutEvent += OnCloseWindow;
     }
 
     private void Start()
@@ -202,6 +203,11 @@ public class ViewSettings : ViewFrame.BaseView
 
     private void AdjustReflect()
     {
+        // No reflection area is chosen before the area list has been loaded, or when it is empty.
+        if (_currentReflectionAreaToggle == null)
+        {
+            return;
+        }
         SkyBoxAreaUtility.ChangeReflectionAreaColorAlpha(_currentReflectionAreaToggle.RoomSceneReflectionAreaItem.transform, _reflectionSlider.value);
     }
 
