@@ -113,10 +113,13 @@ public class ViewPanorama : BaseView
     void HideUselessButtons ()
     {
         // The product list can arrive later, so the list button may disappear after the backdrop
-        // height has already been set below.
+        // height has already been set below; its cell is then taken off the backdrop.
         _panorama.GetProductList (delegate (List<GoodsCommonItemModel> products) {
             if (products == null || products.Count < 1) {
                 _listButton.gameObject.SetActive (false);
+                _bgBorderSprite.height -= (int)_buttonsGrid.cellHeight;
+                _bgSprite.height = _bgBorderSprite.height;
+                _buttonsGrid.repositionNow = true;
             }
         });
 

@@ -209,11 +209,8 @@ public class ViewPaveFilter : BaseView
         }
         _currentCategory = eventObj;
         ModelManager.GetPavingTypes (eventObj.Category, delegate (List<PavingTypeItemModel> pavemethods) {
-            // An empty category leaves the previous types shown.
-            if (pavemethods == null || pavemethods.Count <= 0) {
-                return;
-            }
-            InsPavemethods (pavemethods);
+            // An empty category clears the previous types.
+            InsPavemethods (pavemethods ?? new List<PavingTypeItemModel> ());
         });
     }
 

@@ -99,7 +99,7 @@ public class ViewSchemePreview : BaseView
 		_shareTo = ShareType.ToAlbum;
 		// Sharing waits 0.3 s, presumably so the tap feedback clears before the screen is
 		// captured. Share takes its target from _shareTo, so a second tap inside that window
-		// changes the target.
+		// changes the target, and the share runs once.
 		Invoke("Share", 0.3f);
 	}
 	private void OnShareButtonClick(ViewWidget eventObj)
@@ -130,6 +130,9 @@ public class ViewSchemePreview : BaseView
 	#region Interface
 	private void Share()
 	{
+		// Two taps inside the 0.3 s both call Share; the top bar, hidden by the first until it
+		// fails, keeps the second from sharing again.
+		if (!_top.activeSelf) return;
 		Instance.CatchPicture(_shareTo, false, true, () => {
 			// The view closes 1 s after the share call instead of right away.
 			CoroutineManager.WaitExcute(1f, OnCloseWindow);
