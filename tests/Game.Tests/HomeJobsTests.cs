@@ -58,7 +58,7 @@ namespace Game.Tests
 			App.Do("click Sort_Toggle");
 			App.Do("click Category_Table/Popularity");
 			Assert.Equal(new[] { "现代客厅", "欧式客厅", "现代卫生间", "欧式卫生间" }, App.SceneNames());
-			// The chosen room moved to the fourth card, which keeps its border until another is tapped.
+			// The chosen room moves to the fourth card with its border; a tap on another card moves the border there.
 			App.Do("click SceneItem_1");
 			Assert.Single(Regex.Matches(App.Do("show Scenes_Content"), "Border"));
 		}
