@@ -115,10 +115,11 @@ namespace com.quavalia.vroom
                 }
                 else
                 {
-                    count = 0f;
-                    client.CancelAsync();
-                    client.DownloadDataAsync(new Uri(url));
+                    // A failed or cancelled download is not started again.
+                    _webClientList.Remove(client);
                 }
+
+                client.Dispose();
             };
 
             client.DownloadProgressChanged += ((sender, e) =>
@@ -306,7 +307,7 @@ namespace com.quavalia.vroom
                 var prefix = url.Substring(0, imageView2KeyPos);
                 var name = Path.GetFileNameWithoutExtension(prefix);
                 var extension = Path.GetExtension(prefix);
-                var key = url.Substring(imageView2KeyPos + imageView2Length, 3);
+                var key = url.Substring(imageView2KeyPos + imageView2Length).Split('/')[0];
 
                 fileName = name + '_' + key + extension;
             }
@@ -459,7 +460,14 @@ namespace com.quavalia.vroom
                 return;
             }
 
-            var temp = assetBundle.LoadAsset<TextAsset>(assetName);
+            var temp = assetBundle == null ? null : assetBundle.LoadAsset<TextAsset>(assetName);
+            if (temp == null)
+            {
+                if (assetBundle != null) assetBundle.Unload(true);
+                callback(null);
+                return;
+            }
+
             byte[] bytes = CryptographyUtility.DecryptDES(temp.bytes);
 
             Resources.UnloadAsset(temp);
@@ -477,7 +485,14 @@ namespace com.quavalia.vroom
                 return;
             }
 
-            var temp = assetBundle.LoadAsset<TextAsset>(assetName);
+            var temp = assetBundle == null ? null : assetBundle.LoadAsset<TextAsset>(assetName);
+            if (temp == null)
+            {
+                if (assetBundle != null) assetBundle.Unload(true);
+                callback(null);
+                return;
+            }
+
             byte[] bytes = CryptographyUtility.DecryptDES(temp.bytes);
 
             Resources.UnloadAsset(temp);

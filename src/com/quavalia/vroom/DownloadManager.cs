@@ -53,7 +53,8 @@ namespace com.quavalia.vroom
 			while(ProcessingTask.Count < DownloadThreadsCount && i < WaitingTask.Count) {
 				Task currentTask = WaitingTask[i];
 				++i;
-				// The handler is added each time a task is started; it removes the task from both
+				if(ProcessingTask.Contains(currentTask)) { continue; }
+				// The handler is added once, when the task is started; it removes the task from both
 				// lists on finish.
 				currentTask.onFinished += (value) => {
 					WaitingTask.Remove(currentTask);
