@@ -97,9 +97,8 @@ namespace com.quavalia.vroom
                 return;
             }
 
-            // Thumbnails are cached under goods_name, so two products with the same name share one
-            // thumbnail.
-            Texture2D tex2D = CacheManager.Instance.ProductThumbnailList.Find(kvp => kvp.Key == this.goods_name).Value;
+            // Thumbnails are cached under goods_common_id, so products of the same name keep their own.
+            Texture2D tex2D = CacheManager.Instance.ProductThumbnailList.Find(kvp => kvp.Key == this.goods_common_id).Value;
             if (tex2D != null)
             {
                 callback(tex2D);
@@ -110,10 +109,10 @@ namespace com.quavalia.vroom
                 {
                     // Thumbnails use the Repeat wrap mode and false for the other setting; large
                     // images use Clamp and true.
-                    CacheManager.Instance.AddProductThumbnailToCache(this.goods_name, TextureUtility.Setting(texture2D, false, TextureWrapMode.Repeat));
+                    CacheManager.Instance.AddProductThumbnailToCache(this.goods_common_id, TextureUtility.Setting(texture2D, false, TextureWrapMode.Repeat));
                     // The result is read back from the cache, not taken from the texture just
-                    // loaded, so the caller gets whatever the cache holds under that name.
-                    callback(CacheManager.Instance.ProductThumbnailList.Find(kvp => kvp.Key == this.goods_name).Value);
+                    // loaded, so the caller gets whatever the cache holds under that id.
+                    callback(CacheManager.Instance.ProductThumbnailList.Find(kvp => kvp.Key == this.goods_common_id).Value);
                 });
             }
         }
@@ -127,9 +126,9 @@ namespace com.quavalia.vroom
         // 下载商品小图.
         public void DownloadSmallImage(Action callback)
         {
-            // Unlike DownloadThumbnail, an empty file name is not checked for here.
+            // As in DownloadThumbnail, an empty file name completes at once.
             string filename = this.goods_small_image;
-            if (FileUtility.IsCached(AppConfig.ProductImageDirectory, filename))
+            if (string.IsNullOrEmpty(filename) || FileUtility.IsCached(AppConfig.ProductImageDirectory, filename))
             {
                 if (callback != null)
                 {
@@ -150,7 +149,7 @@ namespace com.quavalia.vroom
         public void DownloadBigImage(Action callback)
         {
             string filename = this.goods_large_image;
-            if (FileUtility.IsCached(AppConfig.ProductImageDirectory, filename))
+            if (string.IsNullOrEmpty(filename) || FileUtility.IsCached(AppConfig.ProductImageDirectory, filename))
             {
                 if (callback != null)
                 {
@@ -175,7 +174,7 @@ namespace com.quavalia.vroom
                 return;
             }
 
-            Texture2D tex2D = CacheManager.Instance.ProductImageList.Find(kvp => kvp.Key == this.goods_name).Value;
+            Texture2D tex2D = CacheManager.Instance.ProductImageList.Find(kvp => kvp.Key == this.goods_common_id).Value;
             if (tex2D != null)
             {
                 callback(tex2D);
@@ -187,8 +186,8 @@ namespace com.quavalia.vroom
                     // If the large image fails to load, the callback is never called.
                     if (texture2D != null)
                     {
-                        CacheManager.Instance.AddProductImageToCache(this.goods_name, TextureUtility.Setting(texture2D, true, TextureWrapMode.Clamp));
-                        callback(CacheManager.Instance.ProductImageList.Find(kvp => kvp.Key == this.goods_name).Value);
+                        CacheManager.Instance.AddProductImageToCache(this.goods_common_id, TextureUtility.Setting(texture2D, true, TextureWrapMode.Clamp));
+                        callback(CacheManager.Instance.ProductImageList.Find(kvp => kvp.Key == this.goods_common_id).Value);
                     }
                 });
             }
