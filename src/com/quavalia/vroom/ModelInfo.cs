@@ -31,6 +31,8 @@ namespace com.quavalia.vroom
 
         private static KeyValuePair<bool, PanoramaResponseModel> _panorama;
 
+        private static string _panoramaSceneId;
+
         /// <summary>
         /// Resets every cached entry to a false Key with a null value, so each getter reloads on
         /// its next call.
@@ -114,9 +116,9 @@ namespace com.quavalia.vroom
                         {
                             _goodsClass = kvp;
 
-                            // The sort runs on kvp as returned, so a failed response with a null
-                            // value would fail here rather than reach the callback.
-                            if (_goodsClass.Value.body != null)
+                            // A failed response may carry a null value; it goes to the callback
+                            // unsorted.
+                            if (_goodsClass.Value != null && _goodsClass.Value.body != null)
                             {
                                 foreach (var item in _goodsClass.Value.body)
                                 {
@@ -127,10 +129,7 @@ namespace com.quavalia.vroom
                                     {
                                         // stc_sort must hold an integer string, or int.Parse
                                         // throws inside the callback.
-                                        int ret = int.Parse(leftItem.stc_sort).CompareTo(int.Parse(rightItem.stc_sort));
-                                        // Equal keys return 1 rather than 0, so ties never compare
-                                        // as equal and their final order is not defined.
-                                        return ret == 0 ? 1 : ret;
+                                        return int.Parse(leftItem.stc_sort).CompareTo(int.Parse(rightItem.stc_sort));
                                     });
                             }
 
@@ -157,7 +156,6 @@ namespace com.quavalia.vroom
             {
                 model.stc_children.Sort(delegate(GoodsClassItemModel leftItem, GoodsClassItemModel rightItem)
                     {
-                        // Unlike the top level, children with equal stc_sort compare as 0 here.
                         return int.Parse(leftItem.stc_sort).CompareTo(int.Parse(rightItem.stc_sort));
                     });
 
@@ -246,10 +244,7 @@ namespace com.quavalia.vroom
                                 {
                                     item.category_list.Sort(delegate(PavingCategoryItemModel leftItem, PavingCategoryItemModel rightItem)
                                         {
-                                            int ret = int.Parse(leftItem.order).CompareTo(int.Parse(rightItem.order));
-                                            // Ties return 1 to keep the comparison from reporting
-                                            // equality.
-                                            return ret == 0 ? 1 : ret;
+                                            return int.Parse(leftItem.order).CompareTo(int.Parse(rightItem.order));
                                         });
                                 }
                             }
@@ -379,10 +374,7 @@ namespace com.quavalia.vroom
                                             // Primary key is the most recent open time;
                                             // update_time breaks ties and must parse as a long.
                                             int ret = x.GetRecentOpenTimestamp().CompareTo(y.GetRecentOpenTimestamp());
-                                            ret = ret == 0 ? long.Parse(x.update_time).CompareTo(long.Parse(y.update_time)) : ret;
-                                            // Ties after both keys compare as 1, so their relative
-                                            // order is not fixed.
-                                            return ret == 0 ? 1 : ret;
+                                            return ret == 0 ? long.Parse(x.update_time).CompareTo(long.Parse(y.update_time)) : ret;
                                         });
                                     // Reversing the ascending sort puts the most recently opened
                                     // scene first.
@@ -433,12 +425,12 @@ namespace com.quavalia.vroom
         }
 
         /// <summary>
-        /// The cache holds one panorama only and ignores sceneId, so a cached result for one scene
-        /// is returned for any other unless isUpdate is true.
+        /// The cache holds the panorama of the last scene asked for; another scene, or isUpdate,
+        /// fetches again. The response file on disk is not read, as it may be another scene's.
         /// </summary>
         public static void GetPanorama(string sceneId, Action<KeyValuePair<bool, PanoramaResponseModel>> callback, bool isUpdate = false)
         {
-            if (_panorama.Key && isUpdate == false)
+            if (_panorama.Key && isUpdate == false && _panoramaSceneId == sceneId)
             {
                 if (null != callback)
                 {
@@ -453,11 +445,12 @@ namespace com.quavalia.vroom
                         new PanoramaRequestModel(companyInfo, sceneId), (kvp) =>
                         {
                             _panorama = kvp;
+                            _panoramaSceneId = sceneId;
                             if (null != callback)
                             {
                                 callback(_panorama);
                             }
-                        }, isUpdate);
+                        }, true);
                 });
         }
 
@@ -479,8 +472,8 @@ namespace com.quavalia.vroom
                             // the failure toast and still calls back.
                             if (kvp.Key && kvp.Value != null && kvp.Value.body != null && string.IsNullOrEmpty(kvp.Value.body.url) == false)
                             {
-                                // Passes false, so a panorama already cached for any scene is
-                                // returned here instead of a fresh fetch.
+                                // Passes true, so the panorama just added is fetched, not a cached
+                                // one.
                                 GetPanorama(sceneId, (kvpPano) =>
                                     {
                                         if (kvpPano.Key)
@@ -502,7 +495,7 @@ namespace com.quavalia.vroom
                                         {
                                             callback(kvp);
                                         }
-                                    }, false);
+                                    }, true);
                             }
                             else
                             {
@@ -615,9 +608,9 @@ namespace com.quavalia.vroom
                     }
                     else
                     {
-                        // On failure kvpInterfaces.Value may be null, so an endpoint lookup inside
-                        // onRequest can throw.
-                        onRequest(kvpInterfaces.Value, new CompanyInfo());
+                        // On failure no endpoint is known: with an empty list every request reports
+                        // its failure to its callback.
+                        onRequest(new InterfacesResponseModel { body = new InterfacesItemModel() }, new CompanyInfo());
                     }
                 }, false);
         }

@@ -32,8 +32,7 @@ namespace com.quavalia.vroom {
         }
 
         static public void Clear() {
-            // Directory.Delete throws if the directory does not exist, so a second Clear with no
-            // server data in between fails here, before the in-memory caches are cleared.
+            // The ServerDataDirectory getter creates the directory, so the delete always finds one.
             Directory.Delete(AppConfig.ServerDataDirectory, recursive: true);
             ModelInfo.Clear();
 
@@ -62,9 +61,9 @@ namespace com.quavalia.vroom {
                     Clear();
 
                     CompanyInfo companyInfo = CompanyInfo.Read();
-                    // Without a company id nothing is fetched. IsSyncing stays true in this branch
-                    // because only _SyncCallBack resets it.
+                    // Without a company id nothing is fetched and the sync ends here.
                     if (string.IsNullOrEmpty(companyInfo.company_id)) {
+                        AppConfig.IsSyncing = false;
                         if (onSyncFinished != null) {
                             onSyncFinished();
                         }
@@ -76,33 +75,33 @@ namespace com.quavalia.vroom {
                     int count = 9;
                     bool isForce = true;
                     ModelInfo.GetGoodsClass((KeyValuePair<bool, GoodsClassResponseModel> result) => {
-                        // result.Value.GetType() throws if a failed request delivers a null Value,
-                        // and then this fetch never counts down.
-                        _SyncCallBack(ref count, onSyncFinished, result.Value.GetType().Name);
+                        // A failed request may deliver a null Value, so the type name comes from
+                        // the declared type.
+                        _SyncCallBack(ref count, onSyncFinished, typeof(GoodsClassResponseModel).Name);
                     }, isForce);
                     ModelInfo.GetGoodsCommon((KeyValuePair<bool, GoodsCommonResponseModel> result) => {
-                        _SyncCallBack(ref count, onSyncFinished, result.Value.GetType().Name);
+                        _SyncCallBack(ref count, onSyncFinished, typeof(GoodsCommonResponseModel).Name);
                     }, isForce);
                     ModelInfo.GetOfficialResourceDir((KeyValuePair<bool, OfficialResourceDirResponseModel> result) => {
-                        _SyncCallBack(ref count, onSyncFinished, result.Value.GetType().Name);
+                        _SyncCallBack(ref count, onSyncFinished, typeof(OfficialResourceDirResponseModel).Name);
                     }, isForce);
                     ModelInfo.GetPavingCategory((KeyValuePair<bool, PavingCategoryResponseModel> result) => {
-                        _SyncCallBack(ref count, onSyncFinished, result.Value.GetType().Name);
+                        _SyncCallBack(ref count, onSyncFinished, typeof(PavingCategoryResponseModel).Name);
                     }, isForce);
                     ModelInfo.GetPavingType((KeyValuePair<bool, PavingTypeResponseModel> result) => {
-                        _SyncCallBack(ref count, onSyncFinished, result.Value.GetType().Name);
+                        _SyncCallBack(ref count, onSyncFinished, typeof(PavingTypeResponseModel).Name);
                     }, isForce);
                     ModelInfo.GetProductType((KeyValuePair<bool, ProductTypeResponseModel> result) => {
-                        _SyncCallBack(ref count, onSyncFinished, result.Value.GetType().Name);
+                        _SyncCallBack(ref count, onSyncFinished, typeof(ProductTypeResponseModel).Name);
                     }, isForce);
                     ModelInfo.GetStyleType((KeyValuePair<bool, StyleTypeResponseModel> result) => {
-                        _SyncCallBack(ref count, onSyncFinished, result.Value.GetType().Name);
+                        _SyncCallBack(ref count, onSyncFinished, typeof(StyleTypeResponseModel).Name);
                     }, isForce);
                     ModelInfo.GetRoomType((KeyValuePair<bool, RoomTypeResponseModel> result) => {
-                        _SyncCallBack(ref count, onSyncFinished, result.Value.GetType().Name);
+                        _SyncCallBack(ref count, onSyncFinished, typeof(RoomTypeResponseModel).Name);
                     }, isForce);
                     ModelInfo.GetRoomScene((KeyValuePair<bool, RoomSceneResponseModel> result) => {
-                        _SyncCallBack(ref count, onSyncFinished, result.Value.GetType().Name);
+                        _SyncCallBack(ref count, onSyncFinished, typeof(RoomSceneResponseModel).Name);
                     }, isForce);
                 } else {
                     if (onSyncFinished != null) {
@@ -285,21 +284,17 @@ namespace com.quavalia.vroom {
                         int ret = x.GetRecentOpenTimestamp().CompareTo(y.GetRecentOpenTimestamp());
                         // Scenes with the same recent-open time fall back to update_time.
                         // long.Parse throws on an empty or non-numeric value.
-                        ret = (ret != 0) ? ret : long.Parse(x.update_time).CompareTo(long.Parse(y.update_time));
-                        // Equal items return 1 rather than 0, so the order of ties is not stable.
-                        return (ret == 0) ? 1 : ret;
+                        return (ret != 0) ? ret : long.Parse(x.update_time).CompareTo(long.Parse(y.update_time));
                     });
                     break;
                 case SortType.Newest:
                     list.Sort((RoomSceneItemModel x, RoomSceneItemModel y) => {
-                        int ret = long.Parse(x.update_time).CompareTo(long.Parse(y.update_time));
-                        return (ret == 0) ? 1 : ret;
+                        return long.Parse(x.update_time).CompareTo(long.Parse(y.update_time));
                     });
                     break;
                 case SortType.Popularity:
                     list.Sort((RoomSceneItemModel x, RoomSceneItemModel y) => {
-                        int ret = long.Parse(x.use_num).CompareTo(long.Parse(y.use_num));
-                        return (ret == 0) ? 1 : ret;
+                        return long.Parse(x.use_num).CompareTo(long.Parse(y.use_num));
                     });
                     break;
                 default:
@@ -351,7 +346,7 @@ namespace com.quavalia.vroom {
 
         /// <summary>
         /// Collects products from every top-level class, including its subclasses, and calls back
-        /// once all classes have answered. With zero classes the callback is never called.
+        /// once all classes have answered; with zero classes at once, with an empty list.
         /// </summary>
         static public void GetAllProducts(Action<List<GoodsCommonItemModel>> callback) {
             if (callback == null) {
@@ -373,13 +368,20 @@ namespace com.quavalia.vroom {
 
                     List<GoodsCommonItemModel> list = new List<GoodsCommonItemModel>();
 
+                    if (categorys.Count == 0) {
+                        callback(list);
+                        return;
+                    }
+
                     int count = 0;
                     for (int i = 0; i < categorys.Count; i++) {
                         GetCategoryProducts(categorys[i], (List<GoodsCommonItemModel> result) => {
                             count++;
-                            // A null result, after a failed GetGoodsCommon, throws in AddRange. A
-                            // product whose class sits under two top-level classes is added twice.
-                            list.AddRange(result);
+                            // A null result, after a failed GetGoodsCommon, adds nothing. A product
+                            // whose class sits under two top-level classes is added twice.
+                            if (result != null) {
+                                list.AddRange(result);
+                            }
                             // The counter is shared by all callbacks, so completion is judged by
                             // count and not by loop order.
                             if (count == categorys.Count) {
@@ -573,7 +575,7 @@ namespace com.quavalia.vroom {
                             }
 
                             foreach (GoodsCommonItemModel goodsCommonItemModel in roomSceneSchemeModel.ProductList) {
-                                if (!ciders.Contains(goodsCommonItemModel.goods_common_id)) {
+                                if (goodsCommonItemModel != null && !ciders.Contains(goodsCommonItemModel.goods_common_id)) {
                                     ciders.Add(goodsCommonItemModel.goods_common_id);
                                     products.Add(new PanoramaProductInfo(goodsCommonItemModel.goods_common_id, goodsCommonItemModel.goods_common_use));
                                 }

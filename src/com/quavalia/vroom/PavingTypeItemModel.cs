@@ -145,9 +145,12 @@ namespace com.quavalia.vroom
 
 			//下载
 			ModelInfo.GetOfficialResourceDir((KeyValuePair<bool, OfficialResourceDirResponseModel> kvp) => {
-				// When the folder lookup fails, the callback is never called, so callers waiting
-				// for completion can wait indefinitely.
+				// When the folder lookup fails, the callback is still called, so callers waiting
+				// for completion go on.
 				if (false == kvp.Key) {
+					if (null != callback) {
+						callback();
+					}
 					return;
 				}
 
@@ -209,7 +212,7 @@ namespace com.quavalia.vroom
 			//获取官方图片
 			ModelInfo.GetOfficialResourceDir((KeyValuePair<bool, OfficialResourceDirResponseModel> kvp) => {
 				if (false == kvp.Key) {
-					// Unlike _Download, a failed lookup still answers, with null.
+					// As in _Download, a failed lookup still answers, here with null.
 					callback(null);
 					return;
 				}
