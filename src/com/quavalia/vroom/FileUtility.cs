@@ -48,11 +48,12 @@ namespace com.quavalia.vroom
 				DebugLog.LogError ("Cannot find: " + path);
 				return default(T);
 			}
-			var o = JsonMapper.ToObject<T> (reader.ReadToEnd ());
+			var text = reader.ReadToEnd ();
+			reader.Close ();
+			var o = JsonMapper.ToObject<T> (text);
 			if (o == null) {
 				DebugLog.LogError ("Cannot read data from: " + path);
 			}
-			reader.Close ();
 			return o;
 		}
 
@@ -61,14 +62,14 @@ namespace com.quavalia.vroom
 			if (string.IsNullOrEmpty (path)) {
 				return;
 			}
+			// Pretty printed so cached files stay readable. The loader parses indented and compact
+			// JSON alike. Serialized before the file is opened, so a failure leaves the file as it was.
+			string text = JsonFormatter.PrettyPrint(JsonMapper.ToJson (obj));
 			TextWriter writer = new StreamWriter (path);
 			if (writer == null) {
 				DebugLog.LogError ("Cannot write to: " + path);
 				return;
 			}
-			// Pretty printed so cached files stay readable. The loader parses indented and compact
-			// JSON alike.
-			string text = JsonFormatter.PrettyPrint(JsonMapper.ToJson (obj));
 			writer.Write (text);
 			writer.Flush ();
 			writer.Close ();

@@ -57,7 +57,12 @@ namespace com.quavalia.vroom
 
 			DebugLog.Log("pingMasterServer  = " + pingMasterServer.isDone + " time = " + Time.time + " endtime  " + (startTime + timeout) );
 
-			if (pingMasterServer.isDone) {
+			bool isDone = pingMasterServer.isDone;
+			// The ping is released in both outcomes, before the callback runs.
+			pingMasterServer.DestroyPing();
+			pingMasterServer = null;
+
+			if (isDone) {
 				if (callback != null) {
 					callback(true);
 				}
@@ -66,10 +71,6 @@ namespace com.quavalia.vroom
 					callback(false);
 				}
 			}
-			
-			// The ping is released in both outcomes, after the callback runs.
-			pingMasterServer.DestroyPing();
-			pingMasterServer = null;
 		}
 	}
 }

@@ -20,10 +20,16 @@ namespace com.quavalia.vroom
         {
             // Capture must wait for end of frame so the finished frame is read.
             yield return new WaitForEndOfFrame();
+            // The capture writes its file later, so an old file is removed first and the read
+            // waits until the new one is there.
+            File.Delete(path);
             Application.CaptureScreenshot(path, superSize);
 
             if (callback != null)
             {
+                while (!File.Exists(path))
+                    yield return null;
+
                 // Reads back the file the capture call was given; its size is derived as screen
                 // size times superSize when superSize is above 1.
                 byte[] imgData = File.ReadAllBytes(path);
@@ -307,18 +313,7 @@ namespace com.quavalia.vroom
                 }
                 else if (imageFormat == ImageFormatType.JPG)
                 {
-                    byte[] result = tex2d.EncodeToJPG(100);
-                    // The file is only written when the encoded JPG is larger than 150 KB;
-                    // otherwise the callback gets null first and then the texture as well.
-                    if (result.Length > 150 * 1024)
-                    {
-                        File.WriteAllBytes(path, result);
-                    }
-                    else
-                    {
-                        if (callback != null)
-                            callback(null);
-                    }
+                    File.WriteAllBytes(path, tex2d.EncodeToJPG(100));
                 }
             }
 

@@ -102,7 +102,7 @@ public sealed class SystemInfoUtility
 
 			{
 
-				return "UnKnown";
+				return "ios";
 
 			}
 
