@@ -263,6 +263,7 @@ namespace Game.Tests
 		public void PanoramaIsMadeUploadedAndItsLinkShared()
 		{
 			OpenRoom();
+			App.Do("drag ProductItem_0 960 100");
 			int requests = cn.sharesdk.unity3d.ShareSDK.Requests.Count;
 			App.Do("click Share_Btn");
 			App.Do("click 720_Button");
@@ -283,6 +284,15 @@ namespace Game.Tests
 			App.Do("click ShareClose_Button");
 			Assert.StartsWith("no active object", App.Do("show View_Save"));
 			Assert.Empty(States(App.Do("show View_Main"), "Left_Container"));
+
+			// Made again, the scene's saved panorama is the new one.
+			App.Do("click Share_Btn");
+			App.Do("click 720_Button");
+			App.Do("click Yes_Button");
+			App.Do("type Name_Input second");
+			App.Do("click Sure_Button");
+			App.WaitFor("View_Save", "Share_Container");
+			Assert.Contains("\"name\": \"second\"", File.ReadAllText(AppConfig.ServerPanoramaDataDirectory + "PanoramaResponseModel_1.json"));
 		}
 
 		[Fact]
@@ -300,6 +310,7 @@ namespace Game.Tests
 
 				int requests = cn.sharesdk.unity3d.ShareSDK.Requests.Count;
 				App.Do("click WeChat_Button");
+				Assert.Empty(App.Labels(App.Do("show PopupRoot"), "Content_Label"));
 				App.Do("wait 1");
 				Assert.StartsWith("WeChat ", cn.sharesdk.unity3d.ShareSDK.Requests.Skip(requests).Single());
 				Assert.StartsWith("no active object", App.Do("show View_SchemePreview"));

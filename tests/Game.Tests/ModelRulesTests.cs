@@ -1,7 +1,12 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using com.quavalia.vroom;
 using UnityEngine;
 using Xunit;
@@ -87,6 +92,82 @@ namespace Game.Tests
 
 			App.Start(companyId: null);
 			Assert.Empty(App.SceneNames());
+
+			// Without the interface list every request fails, and a sync and a download still end.
+			App.Prepare(serverUrl: "http://127.0.0.1:1");
+			var classes = new List<bool>();
+			ModelInfo.GetGoodsClass(kvp => classes.Add(kvp.Key));
+			int finished = 0;
+			ModelManager.OnSync(() => finished++);
+			new PavingTypeItemModel { paving_thumbnail = "tile.png" }.DownloadThumbnail(() => finished++);
+			PlayerLoop.Run(2f);
+			Assert.Equal(new[] { false }, classes);
+			Assert.Equal(2, finished);
+			Assert.False(AppConfig.IsSyncing);
+		}
+
+		static IEnumerator Frames(int count)
+		{
+			for (int i = 0; i < count; i++) {
+				yield return null;
+			}
+		}
+
+		[Fact]
+		public void AQueuedDownloadStartsOnceAndAFailedOneIsNotRepeated()
+		{
+			App.Prepare();
+			DownloadManager manager = Singleton<DownloadManager>.Instance;
+			manager.StopAndClean();
+			int finished = 0;
+			var task = new Task(Frames(20), false);
+			task.onFinished += stopped => finished++;
+			manager.Download(task);
+			PlayerLoop.Run(0.3f);
+			Assert.Single(manager.ProcessingTask);
+			PlayerLoop.Run(0.7f);
+			Assert.Empty(manager.ProcessingTask);
+			Assert.Equal(1, finished);
+
+			// A file the server does not have is asked for once.
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int requests = 0;
+			System.Threading.Tasks.Task.Run(() => {
+				while (true) {
+					using (TcpClient client = listener.AcceptTcpClient()) {
+						requests++;
+						client.GetStream().Read(new byte[4096], 0, 4096);
+						client.GetStream().Write(Encoding.ASCII.GetBytes("HTTP/1.1 404 Not Found\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
+					}
+				}
+			});
+			AssetUtility.DownloadDataAsync(App.NewFolder(), "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/missing.png", null, () => { });
+			Thread.Sleep(1000);
+			listener.Stop();
+			Assert.Equal(1, requests);
+		}
+
+		[Fact]
+		public void AnImageIsCachedUnderItsWholeWidthAndAMissingOneIsDoneAtOnce()
+		{
+			App.Prepare();
+			string dir = App.NewFolder() + "/";
+			File.WriteAllBytes(dir + "tile_64.png", new Texture2D(2, 2).EncodeToPNG());
+			File.WriteAllBytes(dir + "tile_1024.png", new Texture2D(4, 4).EncodeToPNG());
+			var widths = new Dictionary<string, int>();
+			foreach (string width in new[] { "64", "1024" }) {
+				AssetUtility.LoadImageImmediate(dir, "http://127.0.0.1:1/tile.png?imageView2/0/w/" + width + "/h/64", tex => widths[width] = tex == null ? 0 : tex.width);
+			}
+			PlayerLoop.Run(0.5f);
+			Assert.Equal(2, widths["64"]);
+			Assert.Equal(4, widths["1024"]);
+
+			var product = new GoodsCommonItemModel();
+			int done = 0;
+			product.DownloadSmallImage(() => done++);
+			product.DownloadBigImage(() => done++);
+			Assert.Equal(2, done);
 		}
 
 		[Fact]
