@@ -113,9 +113,17 @@ namespace com.quavalia.vroom
                         _webClientList.Remove(item);
                     }
                 }
+                else if (!e.Cancelled && !(e.Error is WebException && ((WebException)e.Error).Status == WebExceptionStatus.ProtocolError))
+                {
+                    // Started again after a network failure; a cancelled download, or one the
+                    // server answered with an error, is not.
+                    count = 0f;
+                    client.CancelAsync();
+                    client.DownloadDataAsync(new Uri(url));
+                    return;
+                }
                 else
                 {
-                    // A failed or cancelled download is not started again.
                     _webClientList.Remove(client);
                 }
 
