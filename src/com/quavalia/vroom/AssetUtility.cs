@@ -113,12 +113,21 @@ namespace com.quavalia.vroom
                         _webClientList.Remove(item);
                     }
                 }
-                else
+                else if (!e.Cancelled && !(e.Error is WebException && ((WebException)e.Error).Status == WebExceptionStatus.ProtocolError))
                 {
+                    // Started again after a network failure; a cancelled download, or one the
+                    // server answered with an error, is not.
                     count = 0f;
                     client.CancelAsync();
                     client.DownloadDataAsync(new Uri(url));
+                    return;
                 }
+                else
+                {
+                    _webClientList.Remove(client);
+                }
+
+                client.Dispose();
             };
 
             client.DownloadProgressChanged += ((sender, e) =>
@@ -306,7 +315,7 @@ namespace com.quavalia.vroom
                 var prefix = url.Substring(0, imageView2KeyPos);
                 var name = Path.GetFileNameWithoutExtension(prefix);
                 var extension = Path.GetExtension(prefix);
-                var key = url.Substring(imageView2KeyPos + imageView2Length, 3);
+                var key = url.Substring(imageView2KeyPos + imageView2Length).Split('/')[0];
 
                 fileName = name + '_' + key + extension;
             }
@@ -459,7 +468,14 @@ namespace com.quavalia.vroom
                 return;
             }
 
-            var temp = assetBundle.LoadAsset<TextAsset>(assetName);
+            var temp = assetBundle == null ? null : assetBundle.LoadAsset<TextAsset>(assetName);
+            if (temp == null)
+            {
+                if (assetBundle != null) assetBundle.Unload(true);
+                callback(null);
+                return;
+            }
+
             byte[] bytes = CryptographyUtility.DecryptDES(temp.bytes);
 
             Resources.UnloadAsset(temp);
@@ -477,7 +493,14 @@ namespace com.quavalia.vroom
                 return;
             }
 
-            var temp = assetBundle.LoadAsset<TextAsset>(assetName);
+            var temp = assetBundle == null ? null : assetBundle.LoadAsset<TextAsset>(assetName);
+            if (temp == null)
+            {
+                if (assetBundle != null) assetBundle.Unload(true);
+                callback(null);
+                return;
+            }
+
             byte[] bytes = CryptographyUtility.DecryptDES(temp.bytes);
 
             Resources.UnloadAsset(temp);
