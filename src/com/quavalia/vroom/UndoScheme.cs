@@ -15,6 +15,8 @@ namespace com.quavalia.vroom
 		private GameObject _pavingArea;
 		private PavingTypeItemModel _pavingType;
 		private List<GoodsCommonItemModel> _productList;
+		private Material _nextMat;
+		private RoomSceneSchemeModel _nextRecord;
 
 		public UndoScheme(PavingAreaScheme scheme, Renderer renderer, Material mat, GameObject pavingArea, PavingTypeItemModel pavingType, List<GoodsCommonItemModel> productList)
 		{
@@ -27,21 +29,37 @@ namespace com.quavalia.vroom
 		}
 
 		/// <summary>
-		/// Redo applies the same saved material as Undo and leaves the scheme and the record
-		/// unchanged.
+		/// Redo puts back the material, paving type and products that Undo replaced, and records
+		/// them.
 		/// </summary>
 		public void Redo()
 		{
 			if (null != _renderer)
 			{
-				_renderer.sharedMaterial = _lastMat;
+				_renderer.sharedMaterial = _nextMat;
 			}
+
+			PavingTypeItemModel pavingType = null == _nextRecord ? null : _nextRecord.PavingType;
+			List<GoodsCommonItemModel> productList = null == _nextRecord ? null : _nextRecord.ProductList;
+			if (null != _scheme)
+			{
+				_scheme.Set(pavingType, productList);
+			}
+
+			RoomSceneInfo.RecordAreaScheme(new RoomSceneSchemeModel(_pavingArea, pavingType, productList));
 		}
 
+		/// <summary>
+		/// Keeps the area's current material and record for Redo before putting back the saved
+		/// ones.
+		/// </summary>
 		public void Undo()
 		{
+			List<RoomSceneSchemeModel> records = RoomSceneInfo.Read().List;
+			_nextRecord = null == records ? null : records.Find(i => i.AreaName == _pavingArea.name);
 			if (null != _renderer)
 			{
+				_nextMat = _renderer.sharedMaterial;
 				_renderer.sharedMaterial = _lastMat;
 			}
 
