@@ -13,6 +13,7 @@ namespace com.quavalia.vroom
 		private Material _lastMat;
 		private float _lastGlobalLightIntensity;
 		private Vector3 _lastMousePos;
+		private bool _isStationaryChecked;
 		/// <summary>
 		/// Highlight tint applied to a mesh the current paving type can be laid on while dragging.
 		/// </summary>
@@ -203,6 +204,7 @@ namespace com.quavalia.vroom
 			if (TouchManager.IsSingleTouchBegan)
 			{
 				_lastMousePos = Input.mousePosition;
+				_isStationaryChecked = false;
 
 				// Both branches only raycast; the raycast also refreshes which colliders are
 				// enabled.
@@ -218,11 +220,12 @@ namespace com.quavalia.vroom
 			else if (TouchManager.IsSingleTouchStationary)
 			{
 				// The warning only appears when the camera is idle and no tile adjustment mode is
-				// active.
-				if (!MouseOrbitZoom.IsRotating && !PanoramaCameraController.IsRotating
+				// active, once until the touch moves or starts again.
+				if (!_isStationaryChecked && !MouseOrbitZoom.IsRotating && !PanoramaCameraController.IsRotating
 					&& !AppConfig.IsAutoRotateCamera && !AppConfig.IsEnableTileRotation
 					&& !AppConfig.IsEnableTileGap && !AppConfig.IsEnableTileOffset)
 				{
+					_isStationaryChecked = true;
 					_GetPavingArea(pavingArea =>
 					{
 						if (pavingArea == null)
@@ -253,6 +256,7 @@ namespace com.quavalia.vroom
 			}
 			else if (TouchManager.IsSingleTouchMoved)
 			{
+				_isStationaryChecked = false;
 				_OnHightlight(_lastHightlightMesh, false);
 			}
 			else if (TouchManager.IsSingleTouchEnded)
@@ -644,7 +648,7 @@ namespace com.quavalia.vroom
 						// method_name picks a static PavingFactory method by reflection. Its
 						// signature must match the seven arguments below. If no method is found,
 						// QD is used.
-						var method = typeof(PavingFactory).GetMethod(pavingType.method_name);
+						var method = string.IsNullOrEmpty(pavingType.method_name) ? null : typeof(PavingFactory).GetMethod(pavingType.method_name);
 						if (mat.shader.name != shaderName)
 						{
 							mat.shader = Shader.Find(shaderName) ?? Shader.Find("AC/ARGB");
@@ -708,7 +712,7 @@ namespace com.quavalia.vroom
 							}
 							else
 							{
-								collider.enabled = pavingArea.Contains(type.ToString());
+								collider.enabled = pavingArea != null && pavingArea.Contains(type.ToString());
 							}
 						}
 					}
