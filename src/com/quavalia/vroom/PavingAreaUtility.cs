@@ -241,7 +241,7 @@ namespace com.quavalia.vroom
                 return;
 
             // Resets every PavingAreaScheme below the root, active or not.
-            var psList = root.GetComponentsInChildren<PavingAreaScheme>();
+            var psList = root.GetComponentsInChildren<PavingAreaScheme>(true);
             if (psList != null)
                 foreach (var item in psList)
                     item.Reset();
