@@ -113,14 +113,13 @@ namespace com.quavalia.vroom
             // degrees gives 3.
             float eulerAngle = Mathf.Abs(rotation / 90);
 
-            // Splitting the number's text at '.' depends on the current culture's decimal
-            // separator; under a comma culture the fractional branch is never chosen.
-            string[] valueParil = eulerAngle.ToString().Split(new char[] { '.' });
+            // The number's text is split at '.' whatever the current culture's decimal separator.
+            string[] valueParil = eulerAngle.ToString(System.Globalization.CultureInfo.InvariantCulture).Split(new char[] { '.' });
 
             // A whole number of quarter-turns gives 1 for odd counts (swap) and 0 for even ones. A
-            // fraction such as 1.5 becomes "0.5", the blend weight. Replace swaps every copy of
-            // the integer digits, not only the first.
-            float margin = valueParil.Length <= 1 ? eulerAngle % 2 : float.Parse(eulerAngle.ToString().Replace(valueParil[0], "0"));
+            // fraction gives how far it has turned from the nearest even count toward an odd one:
+            // 0.2 gives 0.2, 1.2 gives 0.8 and 1.5 gives 0.5.
+            float margin = valueParil.Length <= 1 ? eulerAngle % 2 : (eulerAngle % 2 < 1 ? eulerAngle % 1 : 1 - eulerAngle % 1);
 
             // The two axes blend toward each other. margin 1 swaps x and y fully; margin 0.5 gives
             // both their mean.
