@@ -58,7 +58,7 @@ public sealed class SkyBoxAreaUtility
 
 
 
-			if( callback != null )
+			if( callback != null && texture != null )
 
 			{
 
@@ -222,7 +222,7 @@ public sealed class SkyBoxAreaUtility
 
 	{
 
-		if( string.IsNullOrEmpty( code ) )
+		if( string.IsNullOrEmpty( code ) || AppConfig.CurrentRoomSceneInstance == null )
 
 		{
 
@@ -411,7 +411,7 @@ public sealed class SkyBoxAreaUtility
 
 
 
-		Transform skyBoxTransform = GameUtility.FindChild( roomSceneTransform, Constants.sSkybox ).transform;
+		Transform skyBoxTransform = GameUtility.FindChild< Transform >( roomSceneTransform, Constants.sSkybox );
 
 
 
