@@ -125,6 +125,8 @@ namespace Game.Tests
 			Assert.Empty(Mesh("QQZ-01"));
 
 			App.Do("click ProductItem_1");
+			// A pattern without a method name is laid as QD.
+			PavingManager.PavingTypeItem.method_name = null;
 			App.Do("tap " + Floor);
 			Assert.Equal("(60x60)", Mesh("DPH-01")["_RedTex"]);
 			Assert.Equal("(1.333, 1.333)", Mesh("DPH-01")["_RedTex.scale"]);
@@ -144,6 +146,14 @@ namespace Game.Tests
 			App.Do("click Undo_Btn");
 			Assert.False(Mesh("DPH-01").ContainsKey("_RedTex"));
 			Assert.Contains("disabled", App.Do("show Undo_Btn"));
+
+			// Redo puts back the newer look and scheme, step by step.
+			Singleton<UndoCommandManager>.Instance.Redo();
+			Singleton<UndoCommandManager>.Instance.Redo();
+			Assert.Equal("(60x60)", Mesh("DPH-01")["_RedTex"]);
+			Assert.Equal("102", RoomSceneInfo.Read().List.Find(i => i.AreaName == "DPH-01").ProductList[0].goods_common_id);
+			App.Do("click Undo_Btn");
+			Assert.Equal("(80x80)", Mesh("DPH-01")["_RedTex"]);
 		}
 
 		[Fact]
@@ -197,6 +207,8 @@ namespace Game.Tests
 		public void HomeSavesTheSchemeAndAScreenshotAndShowsTheList()
 		{
 			App.OpenRoom();
+			// A sky area without a texture is left out of the saved reflections.
+			UnityEngine.Object.Destroy(GameUtility.FindChild<UITexture>(AppConfig.RoomSceneMeshRoot.parent, "Sky"));
 			App.Do("drag ProductItem_0 " + Floor);
 			App.Do("click Home_Btn");
 
@@ -215,6 +227,15 @@ namespace Game.Tests
 			App.Do("drag ProductItem_0 " + Floor);
 			App.Do("click Setting_Btn");
 			App.Do("click ResetButton");
+			Assert.Empty(Mesh("DPH-01"));
+
+			// A hidden floor is reset too.
+			App.Do("drag ProductItem_0 " + Floor);
+			App.Do("click Setting_Btn");
+			App.Do("click Prefab_HidePaveAreaToggle");
+			App.Do("click ResetButton");
+			App.Do("click Setting_Btn");
+			App.Do("click Prefab_HidePaveAreaToggle");
 			Assert.Empty(Mesh("DPH-01"));
 			Assert.False(File.Exists(AppConfig.ClientRoomSceneDataDirectory + "1.json"));
 		}
@@ -282,6 +303,16 @@ namespace Game.Tests
 			App.Do("click ProductItem_5");
 			App.Do("tap 1820 540");
 			Assert.Equal("(120x240)", Mesh("QBJQ-01")["_RedTex"]);
+
+			// A pattern whose product type is unknown goes on no area, and a tap fails nowhere.
+			PavingManager.PavingTypeItem.product_type_id = "0";
+			TextWriter log = Console.Error;
+			StringWriter tapLog = new StringWriter();
+			Console.SetError(tapLog);
+			App.Do("tap " + Floor);
+			Console.SetError(log);
+			Assert.DoesNotContain("Exception", tapLog.ToString());
+			Assert.Empty(Mesh("DPH-01"));
 		}
 
 		[Fact]
@@ -308,6 +339,18 @@ namespace Game.Tests
 			Assert.Equal(800f / 300, ShaderUtility.GetRedScale(mat).x, 4);
 			Assert.Equal(800f / 600, ShaderUtility.GetRedScale(mat).y, 4);
 			Assert.Equal(90f, mat.GetFloat("_MaskRotation"));
+
+			// Part of a quarter-turn blends the tiling: 1.2 turns is nearly swapped, and 1.5 turns
+			// is halfway under a culture with a decimal comma too.
+			ShaderUtility.SetGlobalRotation(mat, 108);
+			PavingFactory.QD(mat, null, null, new TextureInfo(tile, 300, 600), null, null, null);
+			Assert.Equal(1.6f, ShaderUtility.GetRedScale(mat).x, 4);
+			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			ShaderUtility.SetGlobalRotation(mat, 135);
+			PavingFactory.QD(mat, null, null, new TextureInfo(tile, 300, 600), null, null, null);
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+			Assert.Equal(2f, ShaderUtility.GetRedScale(mat).x, 4);
 		}
 
 		[Fact]
