@@ -68,6 +68,20 @@ namespace Game.Tests
 			return hit.textureCoord;
 		}
 
+		/// <summary>What the game logs while it runs the command.</summary>
+		static string Log(string command)
+		{
+			TextWriter log = Console.Error;
+			StringWriter written = new StringWriter();
+			Console.SetError(written);
+			try {
+				App.Do(command);
+			} finally {
+				Console.SetError(log);
+			}
+			return written.ToString();
+		}
+
 		static int ServerUses(string sceneId)
 		{
 			using (var http = new HttpClient()) {
@@ -213,6 +227,8 @@ namespace Game.Tests
 			App.Do("click Home_Btn");
 
 			Assert.Equal("no room meshes", App.Do("room").Split('\n')[0]);
+			// A tap beside the list, with no room open, fails nowhere.
+			Assert.DoesNotContain("Exception", Log("tap 5 5"));
 			Assert.Contains("Texture  texture=(640x360)", App.Do("show SceneItem_3"));
 			string saved = File.ReadAllText(AppConfig.ClientRoomSceneDataDirectory + "1.json");
 			Assert.Contains("\"AreaName\": \"DPH-01\"", saved);
@@ -306,12 +322,7 @@ namespace Game.Tests
 
 			// A pattern whose product type is unknown goes on no area, and a tap fails nowhere.
 			PavingManager.PavingTypeItem.product_type_id = "0";
-			TextWriter log = Console.Error;
-			StringWriter tapLog = new StringWriter();
-			Console.SetError(tapLog);
-			App.Do("tap " + Floor);
-			Console.SetError(log);
-			Assert.DoesNotContain("Exception", tapLog.ToString());
+			Assert.DoesNotContain("Exception", Log("tap " + Floor));
 			Assert.Empty(Mesh("DPH-01"));
 		}
 

@@ -691,7 +691,7 @@ namespace com.quavalia.vroom
 		private void _ColliderEnabled(PavingAreaType type, bool enableAll = false)
 		{
 			Transform roomSceneMeshRoot = AppConfig.RoomSceneMeshRoot;
-			Transform dphParent = roomSceneMeshRoot.Find(type.ToString());
+			Transform dphParent = null == roomSceneMeshRoot ? null : roomSceneMeshRoot.Find(type.ToString());
 			if (dphParent != null)
 			{
 				Collider[] colliders = dphParent.GetComponentsInChildren<Collider>();
