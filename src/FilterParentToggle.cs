@@ -386,8 +386,9 @@ public class FilterParentToggle : MonoBehaviour
 					component.Style = styles[index];
 				}, null);
 			}
-			else
+			else if (null != stylesKV.Value)
 			{
+				// A request without an endpoint fails with no reply, so there is no message.
 				PopupsManager.ShowToastShortTime(stylesKV.Value.respMessage);
 			}
 		}, false);

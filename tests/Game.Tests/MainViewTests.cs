@@ -306,6 +306,7 @@ namespace Game.Tests
 			Directory.CreateDirectory(Path.Combine(home, "Desktop"));
 			Environment.SetEnvironmentVariable("HOME", home);
 			try {
+				App.Do("drag ProductItem_0 960 100");
 				App.Do("click Share_Btn");
 				App.Do("click PicText_Button");
 				Assert.Contains("Scheme_Texture  texture=(1920x1080)", App.Do("show View_SchemePreview"));

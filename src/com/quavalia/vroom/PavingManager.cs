@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace com.quavalia.vroom
@@ -385,7 +386,8 @@ namespace com.quavalia.vroom
 		/// nesting each load in the previous callback. The first null product after red stops the
 		/// chain. Every channel not yet loaded reuses the red image and red size but keeps its own
 		/// offset and rotation. Red is required: a null red shows a toast and nothing is painted.
-		/// All offset and rotation strings go through float.Parse and throw if malformed.
+		/// All offset and rotation strings go through float.Parse, in the invariant culture as the
+		/// server writes them, and throw if malformed.
 		/// </summary>
 		public void OnPavingTile(PavingTypeItemModel pavingType, Transform mesh, GoodsCommonItemModel productRed, GoodsCommonItemModel productGreen, GoodsCommonItemModel productBlue, GoodsCommonItemModel productBlack, bool isRecord = true)
 		{
@@ -413,7 +415,7 @@ namespace com.quavalia.vroom
 				TextureInfo maskTexInfo = new TextureInfo(maskTex);
 				maskTexInfo.Scale = _StringToVector2(pavingType.mask_scale);
 				maskTexInfo.Offset = _StringToVector2(pavingType.mask_offset);
-				maskTexInfo.Rotation = float.Parse(pavingType.mask_rotation);
+				maskTexInfo.Rotation = float.Parse(pavingType.mask_rotation, CultureInfo.InvariantCulture);
 				
 				if (productRed == null)
 				{
@@ -424,62 +426,62 @@ namespace com.quavalia.vroom
 				
 				productRed.GetBigImage(redTex =>
 				{
-					TextureInfo redTexInfo = new TextureInfo(redTex, float.Parse(productRed.goods_horizontal), float.Parse(productRed.goods_vertical));
+					TextureInfo redTexInfo = new TextureInfo(redTex, float.Parse(productRed.goods_horizontal, CultureInfo.InvariantCulture), float.Parse(productRed.goods_vertical, CultureInfo.InvariantCulture));
 					// Scale is zeroed for every product layer; only the mask keeps a parsed scale.
 					redTexInfo.Scale = Vector2.zero;
 					redTexInfo.Offset = _StringToVector2(pavingType.red_offset);
-					redTexInfo.Rotation = float.Parse(pavingType.red_rotation);
+					redTexInfo.Rotation = float.Parse(pavingType.red_rotation, CultureInfo.InvariantCulture);
 					
 					if (productGreen == null)
 					{
 						_Excute(pavingType, mesh, maskTexInfo, null, redTexInfo, new TextureInfo(redTex, redTexInfo.Size,
 						redTexInfo.Scale, _StringToVector2(pavingType.green_offset),
-						float.Parse(pavingType.green_rotation)), new TextureInfo(redTex, redTexInfo.Size, redTexInfo.Scale,
-						_StringToVector2(pavingType.blue_offset), float.Parse(pavingType.blue_rotation)), new TextureInfo(redTex,
+						float.Parse(pavingType.green_rotation, CultureInfo.InvariantCulture)), new TextureInfo(redTex, redTexInfo.Size, redTexInfo.Scale,
+						_StringToVector2(pavingType.blue_offset), float.Parse(pavingType.blue_rotation, CultureInfo.InvariantCulture)), new TextureInfo(redTex,
 						redTexInfo.Size, redTexInfo.Scale, _StringToVector2(pavingType.black_offset),
-						float.Parse(pavingType.black_rotation)), productList, isRecord);
+						float.Parse(pavingType.black_rotation, CultureInfo.InvariantCulture)), productList, isRecord);
 						return;
 					}
 					
 					productGreen.GetBigImage(greenTex =>
 					{
-						TextureInfo greenTexInfo = new TextureInfo(greenTex, float.Parse(productGreen.goods_horizontal), float.Parse(productGreen.goods_vertical));
+						TextureInfo greenTexInfo = new TextureInfo(greenTex, float.Parse(productGreen.goods_horizontal, CultureInfo.InvariantCulture), float.Parse(productGreen.goods_vertical, CultureInfo.InvariantCulture));
 						greenTexInfo.Scale = Vector2.zero;
 						greenTexInfo.Offset = _StringToVector2(pavingType.green_offset);
-						greenTexInfo.Rotation = float.Parse(pavingType.green_rotation);
+						greenTexInfo.Rotation = float.Parse(pavingType.green_rotation, CultureInfo.InvariantCulture);
 						
 						if (productBlue == null)
 						{
 							_Excute(pavingType, mesh, maskTexInfo, null, redTexInfo, greenTexInfo, new TextureInfo(redTex,
 							redTexInfo.Size, redTexInfo.Scale, _StringToVector2(pavingType.blue_offset),
-							float.Parse(pavingType.blue_rotation)), new TextureInfo(redTex, redTexInfo.Size,
+							float.Parse(pavingType.blue_rotation, CultureInfo.InvariantCulture)), new TextureInfo(redTex, redTexInfo.Size,
 							redTexInfo.Scale, _StringToVector2(pavingType.black_offset),
-							float.Parse(pavingType.black_rotation)), productList, isRecord);
+							float.Parse(pavingType.black_rotation, CultureInfo.InvariantCulture)), productList, isRecord);
 							return;
 						}
 
 						productBlue.GetBigImage(blueTex =>
 						{
-							TextureInfo blueTexInfo = new TextureInfo(blueTex, float.Parse(productBlue.goods_horizontal), float.Parse(productBlue.goods_vertical));
+							TextureInfo blueTexInfo = new TextureInfo(blueTex, float.Parse(productBlue.goods_horizontal, CultureInfo.InvariantCulture), float.Parse(productBlue.goods_vertical, CultureInfo.InvariantCulture));
 							blueTexInfo.Scale = Vector2.zero;
 							blueTexInfo.Offset = _StringToVector2(pavingType.blue_offset);
-							blueTexInfo.Rotation = float.Parse(pavingType.blue_rotation);
+							blueTexInfo.Rotation = float.Parse(pavingType.blue_rotation, CultureInfo.InvariantCulture);
 							
 							if (productBlack == null)
 							{
 								_Excute(pavingType, mesh, maskTexInfo, null, redTexInfo, greenTexInfo, blueTexInfo,
 								new TextureInfo(redTex, redTexInfo.Size, redTexInfo.Scale,
-								_StringToVector2(pavingType.black_offset), float.Parse(pavingType.black_rotation)),
+								_StringToVector2(pavingType.black_offset), float.Parse(pavingType.black_rotation, CultureInfo.InvariantCulture)),
 								productList, isRecord);
 								return;
 							}
 							
 							productBlack.GetBigImage(mainTex =>
 							{
-								TextureInfo blackTexInfo = new TextureInfo(mainTex, float.Parse(productBlack.goods_horizontal), float.Parse(productBlack.goods_vertical));
+								TextureInfo blackTexInfo = new TextureInfo(mainTex, float.Parse(productBlack.goods_horizontal, CultureInfo.InvariantCulture), float.Parse(productBlack.goods_vertical, CultureInfo.InvariantCulture));
 								blackTexInfo.Scale = Vector2.zero;
 								blackTexInfo.Offset = _StringToVector2(pavingType.black_offset);
-								blackTexInfo.Rotation = float.Parse(pavingType.black_rotation);
+								blackTexInfo.Rotation = float.Parse(pavingType.black_rotation, CultureInfo.InvariantCulture);
 								_Excute(pavingType, mesh, maskTexInfo, null, redTexInfo, greenTexInfo, blueTexInfo,
 								blackTexInfo, productList, isRecord);
 							});
@@ -507,8 +509,8 @@ namespace com.quavalia.vroom
 
 			if (charData.Length == 2)
 			{
-				float x = !string.IsNullOrEmpty(charData[0]) ? float.Parse(charData[0]) : 0;
-				float y = !string.IsNullOrEmpty(charData[1]) ? float.Parse(charData[1]) : 0;
+				float x = !string.IsNullOrEmpty(charData[0]) ? float.Parse(charData[0], CultureInfo.InvariantCulture) : 0;
+				float y = !string.IsNullOrEmpty(charData[1]) ? float.Parse(charData[1], CultureInfo.InvariantCulture) : 0;
 				return new Vector2(x, y);
 			}
 

@@ -236,7 +236,8 @@ namespace com.quavalia.vroom
                     {
                         foreach (GoodsCommonItemModel product in scheme.ProductList)
                         {
-                            if (!areaIdList.Contains(product.goods_common_id))
+                            // A channel of the pattern without a product is an empty place.
+                            if (product != null && !areaIdList.Contains(product.goods_common_id))
                             {
                                 areaIdList.Add(product.goods_common_id);
                             }
