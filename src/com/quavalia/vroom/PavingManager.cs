@@ -101,25 +101,24 @@ namespace com.quavalia.vroom
 		{
 			private get
 			{
-				return _productItem_Red;
+				return _productItem_Black;
 			}
 			set
 			{
 				if (PavingTypeItem != null && int.Parse(PavingTypeItem.display_channel_number) < 4)
 				{
-					_productItem_Red = null;
+					_productItem_Black = null;
 				}
 				else
 				{
-					_productItem_Red = value;
+					_productItem_Black = value;
 				}
 			}
 		}
 		
-		private static GoodsCommonItemModel _productItem_Red;
+		private static GoodsCommonItemModel _productItem_Black;
 		private static GoodsCommonItemModel _productItem_Green;
 		private static GoodsCommonItemModel _productItem_Blue;
-		private static GoodsClassItemModel _productItem_Black;
 		
 		/// <summary>
 		/// Tap handling is suspended during a tile drag or while the pointer is over UI.
