@@ -475,9 +475,9 @@ namespace com.quavalia.vroom
 								return;
 							}
 							
-							productBlack.GetBigImage(mainTex =>
+							productBlack.GetBigImage(blackTex =>
 							{
-								TextureInfo blackTexInfo = new TextureInfo(mainTex, float.Parse(productBlack.goods_horizontal, CultureInfo.InvariantCulture), float.Parse(productBlack.goods_vertical, CultureInfo.InvariantCulture));
+								TextureInfo blackTexInfo = new TextureInfo(blackTex, float.Parse(productBlack.goods_horizontal, CultureInfo.InvariantCulture), float.Parse(productBlack.goods_vertical, CultureInfo.InvariantCulture));
 								blackTexInfo.Scale = Vector2.zero;
 								blackTexInfo.Offset = _StringToVector2(pavingType.black_offset);
 								blackTexInfo.Rotation = float.Parse(pavingType.black_rotation, CultureInfo.InvariantCulture);
