@@ -692,10 +692,10 @@ namespace com.quavalia.vroom
 		private void _ColliderEnabled(PavingAreaType type, bool enableAll = false)
 		{
 			Transform roomSceneMeshRoot = AppConfig.RoomSceneMeshRoot;
-			Transform dphParent = null == roomSceneMeshRoot ? null : roomSceneMeshRoot.Find(type.ToString());
-			if (dphParent != null)
+			Transform areaGroup = null == roomSceneMeshRoot ? null : roomSceneMeshRoot.Find(type.ToString());
+			if (areaGroup != null)
 			{
-				Collider[] colliders = dphParent.GetComponentsInChildren<Collider>();
+				Collider[] colliders = areaGroup.GetComponentsInChildren<Collider>();
 				_GetPavingArea(pavingArea =>
 				{
 					foreach (var collider in colliders)
