@@ -500,16 +500,16 @@ namespace com.quavalia.vroom
 			{
 				return Vector2.zero;
 			}
-			string[] charData = str.Split(new char[] {','});
-			if (charData == null)
+			string[] parts = str.Split(new char[] {','});
+			if (parts == null)
 			{
 				return Vector2.zero;
 			}
 
-			if (charData.Length == 2)
+			if (parts.Length == 2)
 			{
-				float x = !string.IsNullOrEmpty(charData[0]) ? float.Parse(charData[0], CultureInfo.InvariantCulture) : 0;
-				float y = !string.IsNullOrEmpty(charData[1]) ? float.Parse(charData[1], CultureInfo.InvariantCulture) : 0;
+				float x = !string.IsNullOrEmpty(parts[0]) ? float.Parse(parts[0], CultureInfo.InvariantCulture) : 0;
+				float y = !string.IsNullOrEmpty(parts[1]) ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 0;
 				return new Vector2(x, y);
 			}
 
