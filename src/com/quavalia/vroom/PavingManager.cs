@@ -243,7 +243,7 @@ namespace com.quavalia.vroom
 						}
 						
 						RaycastHit? hit = _GetMainCameraRaycastHit();
-						if (hit != null && hit != null)
+						if (hit != null)
 						{
 							if (!pavingArea.Contains(hit.Value.transform.parent.name))
 							{
@@ -278,7 +278,7 @@ namespace com.quavalia.vroom
 						{
 							RaycastHit? hit = _GetMainCameraRaycastHit();
 							PavingAreaController pavingAreaController = hit != null ? hit.Value.transform.GetComponent<PavingAreaController>() : null;
-							if (hit != null && hit != null)
+							if (hit != null)
 							{
 								// A mesh whose name contains any of these fragments cannot have
 								// its tile gap adjusted. Matching is substring-based, so "QBJQ"

@@ -13,7 +13,7 @@ namespace com.quavalia.vroom
             {
 				RaycastHit? hit = GetRaycastHit(UICamera.currentCamera, "UI");
                 // Returns null when the ray hits nothing on the UI layer or the UI camera is null.
-                if (hit.HasValue && hit.HasValue)
+                if (hit.HasValue)
                 {
                     return hit.Value.collider.transform;
                 }
