@@ -121,13 +121,13 @@ namespace com.quavalia.vroom
         }
 
         // 获取摄影机射线碰撞点.
-        public static RaycastHit? GetRaycastHit(Camera camera, int layer)
+        public static RaycastHit? GetRaycastHit(Camera camera, int layerMask)
         {
             if (camera != null)
             {
                 Ray ray = camera.ScreenPointToRay(Input.mousePosition);
                 RaycastHit hit;
-                if (Physics.Raycast(ray, out hit, Mathf.Infinity, layer))
+                if (Physics.Raycast(ray, out hit, Mathf.Infinity, layerMask))
                 {
                     Debug.DrawLine(ray.origin, hit.point, Color.blue);
 
