@@ -114,12 +114,12 @@ namespace com.quavalia.vroom
             float eulerAngle = Mathf.Abs(rotation / 90);
 
             // The number's text is split at '.' whatever the current culture's decimal separator.
-            string[] valueParil = eulerAngle.ToString(System.Globalization.CultureInfo.InvariantCulture).Split(new char[] { '.' });
+            string[] valueParts = eulerAngle.ToString(System.Globalization.CultureInfo.InvariantCulture).Split(new char[] { '.' });
 
             // A whole number of quarter-turns gives 1 for odd counts (swap) and 0 for even ones. A
             // fraction gives how far it has turned from the nearest even count toward an odd one:
             // 0.2 gives 0.2, 1.2 gives 0.8 and 1.5 gives 0.5.
-            float margin = valueParil.Length <= 1 ? eulerAngle % 2 : (eulerAngle % 2 < 1 ? eulerAngle % 1 : 1 - eulerAngle % 1);
+            float margin = valueParts.Length <= 1 ? eulerAngle % 2 : (eulerAngle % 2 < 1 ? eulerAngle % 1 : 1 - eulerAngle % 1);
 
             // The two axes blend toward each other. margin 1 swaps x and y fully; margin 0.5 gives
             // both their mean.
