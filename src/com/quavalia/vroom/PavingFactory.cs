@@ -403,8 +403,8 @@ namespace com.quavalia.vroom
             QD(mat, maskTexInfo, gapTexInfo, mainTexInfo, redTexInfo, greenTexInfo, blueTexInfo);
 
             Vector2 _mainTexScale = mat.mainTextureScale;
-            // Despite the name, this holds the mask scale, which is used to centre the mask.
-            Vector2 _redScale = ShaderUtility.GetMaskScale(mat);
+            // The mask scale, which is used to centre the mask.
+            Vector2 _maskScale = ShaderUtility.GetMaskScale(mat);
 
             // Moves the main texture back by half its scale. A scale of (2, 2) gives offset (-1,
             // -1).
@@ -412,7 +412,7 @@ namespace com.quavalia.vroom
 
             // Centres the mask. A mask scale of 0.5 gives offset 0.25, so the mask repeat sits in
             // the middle of 0..1.
-            ShaderUtility.SetMaskOffset (mat, new Vector2(0.5f - _redScale.x * 0.5f, 0.5f - _redScale.y * 0.5f));
+            ShaderUtility.SetMaskOffset (mat, new Vector2(0.5f - _maskScale.x * 0.5f, 0.5f - _maskScale.y * 0.5f));
 
             // The base case shows all four channels; the HP0x variants then hide some.
             mat.SetFloat("_HideMainTex", 0);
