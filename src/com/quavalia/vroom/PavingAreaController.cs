@@ -259,23 +259,23 @@ namespace com.quavalia.vroom
                     Vector2 globalOffset = mat.GetGlobalOffset();           
 
                     // Each pinch step shifts scale by a tenth of the pinch value, with the sign
-                    // flipped. For example, a PinchScale of 2 gives num = -0.2, so a scale of 0.5
+                    // flipped. For example, a PinchScale of 2 gives scaleStep = -0.2, so a scale of 0.5
                     // drops to 0.3.
-                    float num = TouchManager.PinchScale * -0.1f;
+                    float scaleStep = TouchManager.PinchScale * -0.1f;
 
                     // The offset is scaled by the same factor so the pattern does not jump at its
-                    // origin while resizing. For example, an offset of 0.4 with num -0.2 moves by
+                    // origin while resizing. For example, an offset of 0.4 with scaleStep -0.2 moves by
                     // -0.08.
-                    float x = num * globalOffset.x;
+                    float x = scaleStep * globalOffset.x;
 
-                    float y = num * globalOffset.y;
+                    float y = scaleStep * globalOffset.y;
 
-                    DebugLog.Log("PavingAreaController _OnScale()  x = " + x + "   y = " + y + " \n num = " + num + " \n globalOffset = "
+                    DebugLog.Log("PavingAreaController _OnScale()  x = " + x + "   y = " + y + " \n num = " + scaleStep + " \n globalOffset = "
                         + globalOffset+ " \n vector = " + new Vector2(x, y) + " \n SetGlobalOffset =" + (globalOffset + new Vector2(x, y)));
 
                     // 根据双指的缩放比例，计算新的缩放比例
-                    float curNewXscale = globalScale.x + num;
-                    float curNewYscale = globalScale.y + num;
+                    float curNewXscale = globalScale.x + scaleStep;
+                    float curNewYscale = globalScale.y + scaleStep;
 
                     // The larger of the two axes is checked against the limits, so neither axis
                     // passes _maxScale. Only the larger axis is checked against _minScale.
