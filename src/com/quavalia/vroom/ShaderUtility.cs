@@ -11,7 +11,7 @@ namespace com.quavalia.vroom
         /// Multiplying a value in degrees by this gives radians. For example, 90 × Deg2Rad ≈
         /// 1.5708, so Sin = 1 and Cos = 0.
         /// </summary>
-        static private float _rotate= Mathf.Deg2Rad;
+        static private float _deg2Rad= Mathf.Deg2Rad;
 
         static private float _globalLightIntensity = 0;
         static public float GlobalLightIntensity 
@@ -157,7 +157,7 @@ namespace com.quavalia.vroom
         {
             // The channel angle and the global angle add. For example, 30 + 60 = 90 degrees gives
             // Sin 1 and Cos 0. Missing properties count as 0.
-            float radian = _rotate * (GetRedRotation(mat) + GetGlobalRotation(mat));
+            float radian = _deg2Rad * (GetRedRotation(mat) + GetGlobalRotation(mat));
             if (mat.HasProperty("_RedRotationSin"))
             {
                 mat.SetFloat("_RedRotationSin", Mathf.Sin(radian));
@@ -180,7 +180,7 @@ namespace com.quavalia.vroom
 
         static private void SetBlueRotation(Material mat)
         {
-            float radian = _rotate * (GetBlueRotation(mat) + GetGlobalRotation(mat));
+            float radian = _deg2Rad * (GetBlueRotation(mat) + GetGlobalRotation(mat));
             if (mat.HasProperty("_BlueRotationSin"))
             {
                 mat.SetFloat("_BlueRotationSin", Mathf.Sin(radian));
@@ -203,7 +203,7 @@ namespace com.quavalia.vroom
 
         static private void SetGreenRotation(Material mat)
         {
-            float radian = _rotate * (GetGreenRotation(mat) + GetGlobalRotation(mat));
+            float radian = _deg2Rad * (GetGreenRotation(mat) + GetGlobalRotation(mat));
             if (mat.HasProperty("_GreenRotationSin"))
             {
                 mat.SetFloat("_GreenRotationSin", Mathf.Sin(radian));
@@ -226,7 +226,7 @@ namespace com.quavalia.vroom
 
         static private void SetBlackRotation(Material mat)
         {
-            float radian = _rotate * (GetBlackRotation(mat) + GetGlobalRotation(mat));
+            float radian = _deg2Rad * (GetBlackRotation(mat) + GetGlobalRotation(mat));
             if (mat.HasProperty("_BlackRotationSin"))
             {
                 mat.SetFloat("_BlackRotationSin", Mathf.Sin(radian));
@@ -239,7 +239,7 @@ namespace com.quavalia.vroom
 
         static private void SetMaskRotation(Material mat)
         {
-            float radian = _rotate * (GetMaskRotation(mat) + GetGlobalRotation(mat));
+            float radian = _deg2Rad * (GetMaskRotation(mat) + GetGlobalRotation(mat));
             if (mat.HasProperty("_MaskRotationSin"))
             {
                 mat.SetFloat("_MaskRotationSin", Mathf.Sin(radian));
