@@ -71,13 +71,13 @@ namespace com.quavalia.vroom
                                     // skipped; its children are still visited and tinted.
                                     if(skyboxTranList[m].name.ToLower() != "ignore")
                                     {
-                                        UITexture lines = skyboxTranList[m].GetComponent<UITexture>();
-                                        if (lines != null)
+                                        UITexture texture = skyboxTranList[m].GetComponent<UITexture>();
+                                        if (texture != null)
                                         {
                                             // The tint is grey and always fully opaque, so the
                                             // texture keeps its hue and only gets darker or
                                             // lighter.
-                                            lines.color = new Color32(skyboxColor, skyboxColor, skyboxColor, 255);
+                                            texture.color = new Color32(skyboxColor, skyboxColor, skyboxColor, 255);
                                         }
                                     }
                                 }
@@ -650,8 +650,8 @@ namespace com.quavalia.vroom
             if (mat != null)
             {
                 // The rotation is about the Z axis only and is given in degrees.
-                Quaternion router = Quaternion.Euler(0, 0, rotation);
-                Matrix4x4 matrix4x4 = Matrix4x4.TRS(Vector3.one, router, Vector3.one);
+                Quaternion quaternion = Quaternion.Euler(0, 0, rotation);
+                Matrix4x4 matrix4x4 = Matrix4x4.TRS(Vector3.one, quaternion, Vector3.one);
                 mat.SetMatrix(propertyName, matrix4x4);
             }
         }
