@@ -31,17 +31,16 @@ namespace com.quavalia.vroom
                     // Setting the same value later will therefore still run once a scene exists.
                     if (AppConfig.CurrentRoomSceneInstance != null)
                     {
-                        float fValue = value;
                         float shaderLightValue = 0f;
                         byte skyboxColor = 0;
                         
                         // Mathf.Lerp clamps its factor to [0, 1], so inputs outside that range act
                         // like 0 or 1. Examples: 0 → 0.1, 0.5 → 0.3, 1 → 0.5.
-                        shaderLightValue = Mathf.Lerp(0.1f,0.5f,fValue);
+                        shaderLightValue = Mathf.Lerp(0.1f,0.5f,value);
 
                         // The byte cast truncates. Examples: 0 → 50, 0.5 → 152 (from 152.5), 1 →
                         // 255.
-                        skyboxColor = (byte)(Mathf.Lerp(50f,255f,fValue));
+                        skyboxColor = (byte)(Mathf.Lerp(50f,255f,value));
                         _globalLightIntensity = value;
                         Shader.SetGlobalFloat("_LightIntensity", shaderLightValue);
                 
@@ -300,8 +299,7 @@ namespace com.quavalia.vroom
         }
         static public Vector2 GetGlobalScaleVetorWithoutLerp(this Material mat)
         {
-             Vector2 scale = mat.GetTextureScale(_cMaskTex);
-            return scale;
+            return mat.GetTextureScale(_cMaskTex);
         }
 
         /// <summary>
@@ -557,9 +555,7 @@ namespace com.quavalia.vroom
 
             // sharedMaterial is the material asset itself, not a per-renderer copy. Every change
             // made through it affects all renderers that use this material.
-            Material mat = render.sharedMaterial;
-
-            return mat;
+            return render.sharedMaterial;
         }
 
         static public void SetShowBrick(bool isShow, Transform transform)
@@ -829,8 +825,7 @@ namespace com.quavalia.vroom
         {
             Vector2 offset = mat.GetTextureOffset(propertyName);
             Vector2 scale = mat.GetTextureScale(propertyName);
-            Vector2 valVector = offset + new Vector2(deltaUV.x * scale.x, deltaUV.y * scale.y);
-            return valVector;
+            return offset + new Vector2(deltaUV.x * scale.x, deltaUV.y * scale.y);
         }
 
         static public string ColorToHex(Color color)
@@ -838,8 +833,7 @@ namespace com.quavalia.vroom
             // Converting to Color32 clamps each channel to [0, 1] and maps it to 0–255. For
             // example, opaque red becomes "#FF0000FF", and HexToColor reads that back.
             Color32 color32 = color;
-            string rgbaHex = string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", color32.r, color32.g, color32.b, color32.a);
-            return rgbaHex;
+            return string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", color32.r, color32.g, color32.b, color32.a);
         }
 
         static public Color HexToColor(string hex)
