@@ -141,7 +141,7 @@ namespace com.quavalia.vroom
                         ShaderUtility.SetGlobalScale(mat, (float)item.Scale);
                         ShaderUtility.SetGlobalRotation(mat, (float)item.Rotation);
                         ShaderUtility.SetGlobalOffset(mat, new Vector2((float)item.OffsetX, (float)item.OffsetY));
-                        ShaderUtility.SetShowBrick(item.showBrick == 1 ? true : false, area);
+                        ShaderUtility.SetShowBrick(item.showBrick == 1, area);
                         ShaderUtility.SetBrickColor(area, ShaderUtility.HexToColor(item.brickColor));
 
                         // Restore data.

@@ -564,7 +564,7 @@ namespace com.quavalia.vroom
             if (mat != null)
             {
                 // The shader reads the joint flag as a float: 1 for shown, 0 for hidden.
-                SetFloat(mat, "_ShowBrickJoint", (isShow == true) ? 1.0f : 0f);
+                SetFloat(mat, "_ShowBrickJoint", isShow ? 1.0f : 0f);
             }
         }
 

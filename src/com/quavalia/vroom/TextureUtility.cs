@@ -35,7 +35,7 @@ public sealed class TextureUtility
 
 
 
-		return ( number & ( number - 1 ) ) == 0 ? true : false;
+		return ( number & ( number - 1 ) ) == 0;
 
 
 
