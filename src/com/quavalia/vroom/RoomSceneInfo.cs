@@ -158,11 +158,11 @@ namespace com.quavalia.vroom
             {
                 foreach (var reflection in roomScene.Reflection)
                 {
-                    SkyBoxAreaUtility.GetSkyBoxReflectAreaByCode(reflection.code, callback =>
+                    SkyBoxAreaUtility.GetSkyBoxReflectAreaByCode(reflection.code, kvp =>
                         {
-                            if (callback.Value != null)
+                            if (kvp.Value != null)
                             {
-                                SkyBoxAreaUtility.ChangeReflectionAreaColorAlpha(callback.Value, (float)reflection.value);
+                                SkyBoxAreaUtility.ChangeReflectionAreaColorAlpha(kvp.Value, (float)reflection.value);
                             }
                         });
                 }
