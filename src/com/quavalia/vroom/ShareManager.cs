@@ -226,7 +226,7 @@ namespace com.quavalia.vroom
         {
             // Collect the distinct product ids from every scheme in the saved room scene that is
             // shown; a product used in several schemes is listed once.
-            List<string> areaIdList = new List<string>();
+            List<string> productIdList = new List<string>();
             RoomSceneInfo info = RoomSceneInfo.Read();
             if (info.List != null)
             {
@@ -237,9 +237,9 @@ namespace com.quavalia.vroom
                         foreach (GoodsCommonItemModel product in scheme.ProductList)
                         {
                             // A channel of the pattern without a product is an empty place.
-                            if (product != null && !areaIdList.Contains(product.goods_common_id))
+                            if (product != null && !productIdList.Contains(product.goods_common_id))
                             {
-                                areaIdList.Add(product.goods_common_id);
+                                productIdList.Add(product.goods_common_id);
                             }
                         }
                     }
