@@ -117,19 +117,9 @@ public sealed class SkyBoxAreaUtility
 
 
 
-		using( List< KeyValuePair< SceneReflectionAreaType, Transform > >.Enumerator i = defindAreaList.GetEnumerator() )
+		foreach( KeyValuePair< SceneReflectionAreaType, Transform > type in defindAreaList )
 
 		{
-
-			while( i.MoveNext() )
-
-			{
-
-
-				KeyValuePair< SceneReflectionAreaType, Transform > type = i.Current;
-
-
-
 
 				GetReflectionAreaColorAlpha( type.Value, ( float value ) =>
 
@@ -188,8 +178,6 @@ public sealed class SkyBoxAreaUtility
 					} );
 
 
-
-			}
 
 		}
 
