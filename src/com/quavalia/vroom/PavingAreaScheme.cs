@@ -16,14 +16,14 @@ namespace com.quavalia.vroom
 
 		void Awake()
 		{
-			this._renderer = base.GetComponent<Renderer>();
-			if (null != this._renderer) {
+			_renderer = GetComponent<Renderer>();
+			if (null != _renderer) {
 				// A copy of the starting material is kept so that Reset can return to it even
 				// after sharedMaterial has been replaced.
-				this._orignalMat = new Material(this._renderer.sharedMaterial);
+				_orignalMat = new Material(_renderer.sharedMaterial);
 			}
 			// Starts with no paving and no product list recorded.
-			this.Set(null, null);
+			Set(null, null);
 		}
 
 		/**
@@ -40,11 +40,11 @@ namespace com.quavalia.vroom
 			}
 			//记录铺装历史纲领
 			Singleton<UndoCommandManager>.Instance.RecordCommand(
-				new UndoScheme(this, this._renderer, new Material(this._renderer.sharedMaterial),
-				base.gameObject, this._lastPavingType, this._lastProductList));
+				new UndoScheme(this, _renderer, new Material(_renderer.sharedMaterial),
+				gameObject, _lastPavingType, _lastProductList));
 			// The undo step stores the previous paving and products, so it must be recorded before
 			// Set overwrites them.
-			this.Set(pavingType, productList);
+			Set(pavingType, productList);
 		}
 
 		/**
@@ -52,8 +52,8 @@ namespace com.quavalia.vroom
 		 */
 		public void Set(PavingTypeItemModel pavingType, List<GoodsCommonItemModel> productList)
 		{
-			this._lastPavingType = pavingType;
-			this._lastProductList = productList;
+			_lastPavingType = pavingType;
+			_lastProductList = productList;
 		}
 
 		/**
@@ -61,10 +61,10 @@ namespace com.quavalia.vroom
 		 */
 		public void Reset()
 		{
-			if (null != this._renderer) {
-				this._renderer.sharedMaterial = new Material(this._orignalMat);
+			if (null != _renderer) {
+				_renderer.sharedMaterial = new Material(_orignalMat);
 			}
-			this.Set(null, null);
+			Set(null, null);
 			//清除内存残留的材质贴图
 			Resources.UnloadUnusedAssets();
 		}
