@@ -40,22 +40,4 @@ namespace com.quavalia.vroom
 			return list;
 		}
 	}
-
-	public class PanoramaIsUsedResponseModel : ResponseModel
-	{
-		public PanoramaUnusedResultModel body;
-
-		public PanoramaIsUsedResponseModel() : base()
-		{
-
-		}
-	}
-
-	/// <summary>
-	/// result carries the server's yes or no for the in-use check.
-	/// </summary>
-	public class PanoramaUnusedResultModel : ItemModel
-	{
-		public bool result;
-	}
 }

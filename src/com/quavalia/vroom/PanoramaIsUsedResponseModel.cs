@@ -1,0 +1,12 @@
+namespace com.quavalia.vroom
+{
+	public class PanoramaIsUsedResponseModel : ResponseModel
+	{
+		public PanoramaUnusedResultModel body;
+
+		public PanoramaIsUsedResponseModel() : base()
+		{
+
+		}
+	}
+}
