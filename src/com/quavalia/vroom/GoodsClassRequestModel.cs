@@ -3,16 +3,6 @@ using LitJson;
 
 namespace com.quavalia.vroom
 {
-    // 商品分类项模型.
-    public class GoodsClassItemModel : ItemModel
-    {
-        public string stc_id;
-        public string stc_name;
-        public string stc_parent_id;
-        public string stc_sort;
-        public List<GoodsClassItemModel> stc_children;
-    }
-
     // 获取商品分类请求模型.
     public class GoodsClassRequestModel : RequestModel
     {
