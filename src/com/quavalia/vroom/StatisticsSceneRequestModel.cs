@@ -15,8 +15,4 @@ namespace com.quavalia.vroom
 			this.scene_id = roomSceneID;
 		}
 	}
-
-	public class StatisticsSceneResponseModel : ResponseModel
-	{
-	}
 }

@@ -1,0 +1,6 @@
+namespace com.quavalia.vroom
+{
+	public class StatisticsSceneResponseModel : ResponseModel
+	{
+	}
+}
