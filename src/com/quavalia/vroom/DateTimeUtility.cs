@@ -20,18 +20,18 @@ namespace com.quavalia.vroom
 				return new DateTime();
 			}
 			
-			long timeZone;
+			long ticks;
 			// Fewer than 18 digits is read as seconds: seven zeros turn it into 100 ns ticks, e.g.
 			// 1479283200 becomes 14792832000000000. Longer strings are read as ticks already.
 			if (timeStamp.Length < 18)
 			{
-				timeZone = long.Parse(timeStamp + "0000000");
+				ticks = long.Parse(timeStamp + "0000000");
 			}
 			else
 			{
-				timeZone = long.Parse (timeStamp);
+				ticks = long.Parse (timeStamp);
 			}
-			TimeSpan toNow = new TimeSpan(timeZone);
+			TimeSpan toNow = new TimeSpan(ticks);
 			// The epoch is shifted to local time, so the result is a local date.
 			return TimeZone.CurrentTimeZone.ToLocalTime (new DateTime (1970, 1, 1)).Add (toNow);
 		}
