@@ -562,7 +562,7 @@ namespace com.quavalia.vroom {
                     List<PanoramaProductInfo> products = new List<PanoramaProductInfo>();
                     // Records the goods_common_id values already added, so each product is listed
                     // once across all shown schemes.
-                    List<string> ciders = new List<string>();
+                    List<string> addedProductIds = new List<string>();
                     RoomSceneInfo roomSceneInfo = RoomSceneInfo.Read();
                     if (roomSceneInfo.List != null) {
                         foreach (RoomSceneSchemeModel roomSceneSchemeModel in roomSceneInfo.List) {
@@ -575,8 +575,8 @@ namespace com.quavalia.vroom {
                             }
 
                             foreach (GoodsCommonItemModel goodsCommonItemModel in roomSceneSchemeModel.ProductList) {
-                                if (goodsCommonItemModel != null && !ciders.Contains(goodsCommonItemModel.goods_common_id)) {
-                                    ciders.Add(goodsCommonItemModel.goods_common_id);
+                                if (goodsCommonItemModel != null && !addedProductIds.Contains(goodsCommonItemModel.goods_common_id)) {
+                                    addedProductIds.Add(goodsCommonItemModel.goods_common_id);
                                     products.Add(new PanoramaProductInfo(goodsCommonItemModel.goods_common_id, goodsCommonItemModel.goods_common_use));
                                 }
                             }
