@@ -109,10 +109,10 @@ namespace com.quavalia.vroom
                 return;
             }
 
-            _Post((interfaces, token) =>
+            _Post((interfaces, companyInfo) =>
                 {
                     RequestModel<GoodsClassRequestModel, GoodsClassResponseModel>(interfaces.body.goods_class,
-                        new GoodsClassRequestModel(token), (kvp) =>
+                        new GoodsClassRequestModel(companyInfo), (kvp) =>
                         {
                             _goodsClass = kvp;
 
@@ -205,7 +205,7 @@ namespace com.quavalia.vroom
             }
 
             // Passes false so company info is never read; this request takes no company data.
-            _Post((interfaces, token) =>
+            _Post((interfaces, companyInfo) =>
                 {
                     RequestModel<OfficialResourceDirRequestModel, OfficialResourceDirResponseModel>(interfaces.body.offcial_resource_dir,
                         new OfficialResourceDirRequestModel(), (kvp) =>
@@ -231,10 +231,10 @@ namespace com.quavalia.vroom
                 return;
             }
 
-            _Post((interfaces, token) =>
+            _Post((interfaces, companyInfo) =>
                 {
                     RequestModel<PavingCategoryRequestModel, PavingCategoryResponseModel>(interfaces.body.paving_category,
-                        new PavingCategoryRequestModel(token), (kvp) =>
+                        new PavingCategoryRequestModel(companyInfo), (kvp) =>
                         {
                             // Only a successful response with a body gets its category lists
                             // sorted by order; each item's category_list must be non-null.
@@ -400,7 +400,7 @@ namespace com.quavalia.vroom
                 return;
             }
 
-            _Post((interfaces, token) =>
+            _Post((interfaces, companyInfo) =>
                 {
                     RequestModel<RoomTypeRequestModel, RoomTypeResponseModel>(interfaces.body.room_type,
                         new RoomTypeRequestModel(), (kvp) =>
