@@ -201,9 +201,9 @@ namespace com.quavalia.vroom
                 return;
             }
 
-            AssetUtility.LoadImage(AppConfig.ProductCaseImageDirectory, url, texutre2D =>
+            AssetUtility.LoadImage(AppConfig.ProductCaseImageDirectory, url, texture2D =>
             {
-                callback(TextureUtility.Setting(texutre2D, false, TextureWrapMode.Repeat));
+                callback(TextureUtility.Setting(texture2D, false, TextureWrapMode.Repeat));
             });
         }
 

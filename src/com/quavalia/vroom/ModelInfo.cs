@@ -458,14 +458,14 @@ namespace com.quavalia.vroom
         /// Uploads a new panorama with six cube faces and a thumbnail, then refetches the panorama
         /// for the scene and stores it on disk.
         /// </summary>
-        public static void OnPanoramaAdded(string productIDs, string sceneId, string name, string thumbnialBase64, string frontBase64, string backBase64, string leftBase64, string rightBase64, string upBase64, string downBase64, Action<KeyValuePair<bool, PanoramaAddResponseModel>> callback)
+        public static void OnPanoramaAdded(string productIDs, string sceneId, string name, string thumbnailBase64, string frontBase64, string backBase64, string leftBase64, string rightBase64, string upBase64, string downBase64, Action<KeyValuePair<bool, PanoramaAddResponseModel>> callback)
         {
             _Post(
                 (interfaces, companyInfo) =>
                 {
                     RequestModel<PanoramaAddRequestModel, PanoramaAddResponseModel>(interfaces.body.panorama_add,
                         new PanoramaAddRequestModel(companyInfo, productIDs,
-                            sceneId, name, thumbnialBase64, frontBase64, backBase64, leftBase64, rightBase64, upBase64, downBase64),
+                            sceneId, name, thumbnailBase64, frontBase64, backBase64, leftBase64, rightBase64, upBase64, downBase64),
                         (kvp) =>
                         {
                             // Success needs a non-empty url in the reply; any other outcome shows

@@ -23,13 +23,13 @@ namespace com.quavalia.vroom
         /// Every image argument is a Base64 string: a thumbnail plus the six faces of the panorama.
         /// </summary>
         public PanoramaAddRequestModel(CompanyInfo companyInfo, string productIDs, string sceneID, string name,
-            string thumbnialBase64, string frontBase64, string backBase64, string leftBase64, string rightBase64, string upBase64, string downBase64)
+            string thumbnailBase64, string frontBase64, string backBase64, string leftBase64, string rightBase64, string upBase64, string downBase64)
             : base()
         {
             this.company_id = companyInfo.company_id;
             this.scene_id = sceneID;
             this.name = name;
-            this.thumbnail = thumbnialBase64;
+            this.thumbnail = thumbnailBase64;
             this.front = frontBase64;
             this.back = backBase64;
             this.left = leftBase64;

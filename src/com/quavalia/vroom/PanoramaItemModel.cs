@@ -255,7 +255,7 @@ namespace com.quavalia.vroom
 		/**
 		 * 打开全景，用于创建全景
 		 */
-		public void Open(Action<float> onPregress = null)
+		public void Open(Action<float> onProgress = null)
 		{
 
 		}
@@ -263,7 +263,7 @@ namespace com.quavalia.vroom
 		/**
 		 * 关闭全景，用于删除全景
 		 */
-		public void Close(Action<float> onPregress = null)
+		public void Close(Action<float> onProgress = null)
 		{
 
 		}
