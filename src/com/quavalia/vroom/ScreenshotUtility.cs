@@ -349,9 +349,9 @@ namespace com.quavalia.vroom
                     // edge.
                     cam.fieldOfView = 90;
 
-                    var ptrans = cam.transform.GetComponent<PanoramaCameraController>();
-                    if (ptrans != null)
-                        ptrans.enabled = false;
+                    var panoramaController = cam.transform.GetComponent<PanoramaCameraController>();
+                    if (panoramaController != null)
+                        panoramaController.enabled = false;
                 }
 
                 // Face names and rotations are paired by index, so both arrays must keep the same
@@ -399,9 +399,9 @@ namespace com.quavalia.vroom
                     cam.fieldOfView = camDatas[i].FieldOfView;
                     cam.transform.localEulerAngles = camDatas[i].LocalEulerAngles;
 
-                    var ptrans = cam.transform.GetComponent<PanoramaCameraController>();
-                    if (ptrans != null)
-                        ptrans.enabled = true;
+                    var panoramaController = cam.transform.GetComponent<PanoramaCameraController>();
+                    if (panoramaController != null)
+                        panoramaController.enabled = true;
                 }
 
                 if (callback != null)
