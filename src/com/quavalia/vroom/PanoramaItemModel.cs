@@ -68,10 +68,10 @@ namespace com.quavalia.vroom
 			{
 				return false;
 			}
-			string[] fis = Directory.GetFiles(localDir);
+			string[] files = Directory.GetFiles(localDir);
 			// Complete means exactly seven files: the thumbnail plus front, back, left, right, up
 			// and down. Any extra or missing file counts as not downloaded.
-			if (fis == null || fis.Length != 7)
+			if (files == null || files.Length != 7)
 			{
 				return false;
 			}
@@ -108,10 +108,10 @@ namespace com.quavalia.vroom
 					// product_ids is a comma-separated list of goods_common_id values. For example
 					// "a,b" keeps only the products whose ids are "a" or "b".
 					List<string> ids = new List<string>(this.product_ids.Split(','));
-					List<GoodsCommonItemModel> l = products.FindAll((GoodsCommonItemModel item) => {
+					List<GoodsCommonItemModel> listedProducts = products.FindAll((GoodsCommonItemModel item) => {
 						return ids.Contains(item.goods_common_id);
 					});
-					callback(l);
+					callback(listedProducts);
 				}
 			});
 		}
@@ -144,9 +144,9 @@ namespace com.quavalia.vroom
 
 		private string GetShareTitle()
 		{
-			CompanyInfo ci = CompanyInfo.Read();
+			CompanyInfo company = CompanyInfo.Read();
 			// With no saved company info, the share title falls back to a fixed default text.
-			return (null != ci) ? ci.company_name : "示例虚拟间全景";
+			return (null != company) ? company.company_name : "示例虚拟间全景";
 		}
 
 		/**
@@ -208,20 +208,20 @@ namespace com.quavalia.vroom
 			string localDir = this.GetCacheDir();
 			// The file name comes from the enum member name, so PanoramaImageType names must match
 			// the file names written in SaveAssetToCache.
-			string fil = localDir + type.ToString() + ".jpg";
-			if (!Directory.Exists(localDir) || !File.Exists(fil))
+			string path = localDir + type.ToString() + ".jpg";
+			if (!Directory.Exists(localDir) || !File.Exists(path))
 			{
 				return null;
 			}
 
 			// A 4x4 texture is only a placeholder; LoadImage resizes it to the decoded image.
-			Texture2D tX2D = new Texture2D(4, 4, TextureFormat.RGB24, false);
-			byte[] bytes = File.ReadAllBytes(fil);
-			tX2D.LoadImage(bytes);
+			Texture2D tex2D = new Texture2D(4, 4, TextureFormat.RGB24, false);
+			byte[] bytes = File.ReadAllBytes(path);
+			tex2D.LoadImage(bytes);
 			// Clamp stops the cube faces from wrapping and showing seams at their edges.
-			tX2D.wrapMode = TextureWrapMode.Clamp;
+			tex2D.wrapMode = TextureWrapMode.Clamp;
 
-			return tX2D;
+			return tex2D;
 		}
 		
 		/**
