@@ -109,15 +109,15 @@ namespace com.quavalia.vroom
 					return;
 				}
 
-				AssetUtility.LoadPaveAssetBundleImmediate(AppConfig.PaveMaskAssetDirectory, kvp.Value.body.paving_mask, this.asset_name, this.pave_code, (Texture2D tX2D) => {
-					if (tX2D == null) {
+				AssetUtility.LoadPaveAssetBundleImmediate(AppConfig.PaveMaskAssetDirectory, kvp.Value.body.paving_mask, this.asset_name, this.pave_code, (Texture2D tex2D) => {
+					if (tex2D == null) {
 						if (null != callback) {
 							callback(null);
 						}
 						return;
 					}
 					//缓存贴图
-					this._AddToCache(PavingTypeItemModel.AssetType.Mask, keyName, tX2D, callback);
+					this._AddToCache(PavingTypeItemModel.AssetType.Mask, keyName, tex2D, callback);
 				});
 			}, false);
 		}
