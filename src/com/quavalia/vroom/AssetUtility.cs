@@ -468,22 +468,22 @@ namespace com.quavalia.vroom
                 return;
             }
 
-            var temp = assetBundle == null ? null : assetBundle.LoadAsset<TextAsset>(assetName);
-            if (temp == null)
+            var encryptedAsset = assetBundle == null ? null : assetBundle.LoadAsset<TextAsset>(assetName);
+            if (encryptedAsset == null)
             {
                 if (assetBundle != null) assetBundle.Unload(true);
                 callback(null);
                 return;
             }
 
-            byte[] bytes = CryptographyUtility.DecryptDES(temp.bytes);
+            byte[] bytes = CryptographyUtility.DecryptDES(encryptedAsset.bytes);
 
-            Resources.UnloadAsset(temp);
+            Resources.UnloadAsset(encryptedAsset);
             assetBundle.Unload(true);
-            var _assetBlueprint = AssetBundle.LoadFromMemory(bytes);
-            UnityEngine.Object _object = _assetBlueprint.LoadAsset(assetName);
-            callback(_object);
-            _assetBlueprint.Unload(false);
+            var decryptedBundle = AssetBundle.LoadFromMemory(bytes);
+            UnityEngine.Object asset = decryptedBundle.LoadAsset(assetName);
+            callback(asset);
+            decryptedBundle.Unload(false);
         }
 
         private static void _LoadPaveAssetFromAssetBundle(string assetName, AssetBundle assetBundle, Action<Texture2D> callback)
@@ -493,22 +493,22 @@ namespace com.quavalia.vroom
                 return;
             }
 
-            var temp = assetBundle == null ? null : assetBundle.LoadAsset<TextAsset>(assetName);
-            if (temp == null)
+            var encryptedAsset = assetBundle == null ? null : assetBundle.LoadAsset<TextAsset>(assetName);
+            if (encryptedAsset == null)
             {
                 if (assetBundle != null) assetBundle.Unload(true);
                 callback(null);
                 return;
             }
 
-            byte[] bytes = CryptographyUtility.DecryptDES(temp.bytes);
+            byte[] bytes = CryptographyUtility.DecryptDES(encryptedAsset.bytes);
 
-            Resources.UnloadAsset(temp);
+            Resources.UnloadAsset(encryptedAsset);
             assetBundle.Unload(true);
-            var _assetBlueprint = AssetBundle.LoadFromMemory(bytes);
-            Texture2D _object = _assetBlueprint.LoadAsset<Texture2D>(assetName);
-            callback(_object);
-            _assetBlueprint.Unload(false);
+            var decryptedBundle = AssetBundle.LoadFromMemory(bytes);
+            Texture2D asset = decryptedBundle.LoadAsset<Texture2D>(assetName);
+            callback(asset);
+            decryptedBundle.Unload(false);
         }
     }
 }
