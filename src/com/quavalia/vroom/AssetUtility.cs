@@ -234,8 +234,7 @@ namespace com.quavalia.vroom
                 return;
             }
 
-            var assetNameFormat = assetName;
-            var url = Path.Combine(remoteDir, assetNameFormat);
+            var url = Path.Combine(remoteDir, assetName);
             url = url.Replace("\\", "/");
 
             Load(localDir, url, www =>
@@ -266,8 +265,7 @@ namespace com.quavalia.vroom
                 return;
             }
 
-            var assetNameFormat = assetName;
-            var url = Path.Combine(remoteDir, assetNameFormat);
+            var url = Path.Combine(remoteDir, assetName);
             url = url.Replace("\\", "/");
 
             Load(localDir, url, www =>

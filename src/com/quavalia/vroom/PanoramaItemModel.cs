@@ -44,8 +44,7 @@ namespace com.quavalia.vroom
 
 		public string GetCreationTime()
 		{
-			string creationTime = DateTimeUtility.ConvertToUniversalTime(this.create_time);
-			return creationTime;
+			return DateTimeUtility.ConvertToUniversalTime(this.create_time);
 		}
 
 		/**
@@ -118,9 +117,7 @@ namespace com.quavalia.vroom
 
 		private string GetThumbnailUrl()
 		{
-			string thumbnailUrl = this.thumbnail_url;
-
-			return thumbnailUrl;
+			return this.thumbnail_url;
 		}
 
 

@@ -168,8 +168,7 @@ namespace com.quavalia.vroom
 				// Backslashes that Path.Combine may insert are converted to forward slashes for
 				// use in a URL.
 				compPath = compPath.Replace("\\", "/");
-				string saveDir = localDir;
-				AssetUtility.DownloadDataAsync(saveDir, compPath, null, callback);
+				AssetUtility.DownloadDataAsync(localDir, compPath, null, callback);
 			}, false);
 		}
 
