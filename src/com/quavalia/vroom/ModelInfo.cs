@@ -544,14 +544,14 @@ namespace com.quavalia.vroom
                         {
                             if (callback != null)
                             {
-                                callback(new KeyValuePair<bool, R>(false, (R)null));
+                                callback(new KeyValuePair<bool, R>(false, null));
                             }
                         }
                         else
                         {
                             if (callback != null)
                             {
-                                callback(new KeyValuePair<bool, R>(false, (R)null));
+                                callback(new KeyValuePair<bool, R>(false, null));
                             }
                         }
                     }, true);

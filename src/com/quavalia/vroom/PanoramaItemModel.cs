@@ -240,7 +240,7 @@ namespace com.quavalia.vroom
 		{
 			// Overall progress spreads seven files evenly. With two files done and the third at
 			// 0.5, the result is 2.5 / 7, about 0.36.
-			float totalProgress = (downloaded + progress) / (float)7;
+			float totalProgress = (downloaded + progress) / 7f;
 			if (progress >= 1f) {
 				downloaded += 1;
 			}

@@ -56,7 +56,7 @@ namespace com.quavalia.vroom
 			where T : RequestModel
 			where R : ResponseModel, new()
 		{
-			RequestModel model = null != request ? (RequestModel)request : this;
+			RequestModel model = null != request ? request : this;
 
 			WWW www = null;
 			string error = null;
