@@ -244,13 +244,13 @@ namespace com.quavalia.vroom {
                 // Only an empty string passes that test safely.
                 if (!roomTypeId.Equals("quavalia") && !string.IsNullOrEmpty(roomTypeId)) {
                     list = list.FindAll((RoomSceneItemModel item) => {
-                        return item.scene_space_id == roomTypeId.ToString();
+                        return item.scene_space_id == roomTypeId;
                     });
                 }
 
                 if (!styleId.Equals("quavalia") && !string.IsNullOrEmpty(styleId)) {
                     list = list.FindAll((RoomSceneItemModel item) => {
-                        return item.scene_style_id == styleId.ToString();
+                        return item.scene_style_id == styleId;
                     });
                 }
 
