@@ -2,7 +2,6 @@ namespace com.quavalia.vroom
 {
     using System.Collections;
     using System.Collections.Generic;
-    using System.Runtime.InteropServices;
     using System.IO;
     using UnityEngine;
 
@@ -217,7 +216,6 @@ namespace com.quavalia.vroom
             }, superSize, ImageFormatType.JPG));
         }
 
-        [StructLayout(LayoutKind.Sequential)]
         private struct CameraData
         {
             public CameraData(float fieldOfView, Vector3 localEulerAngles)
