@@ -81,7 +81,7 @@ namespace com.quavalia.vroom
             // The test flag picks which interface URL is used; nothing else in this class changes
             // with it.
             string url = AppConfig.kIsEnableTest ? AppConfig.kInterfaceURLTest : AppConfig.kInterfaceURL;
-            RequestModel<InterfacesRequestModel, InterfacesResponseModel>(url, new InterfacesRequestModel(), (kvp) =>
+            _Request<InterfacesRequestModel, InterfacesResponseModel>(url, new InterfacesRequestModel(), (kvp) =>
                 {
                     // A failed result also overwrites the cache, so one failed refresh makes later
                     // calls fetch again.
@@ -111,7 +111,7 @@ namespace com.quavalia.vroom
 
             _Post((interfaces, companyInfo) =>
                 {
-                    RequestModel<GoodsClassRequestModel, GoodsClassResponseModel>(interfaces.body.goods_class,
+                    _Request<GoodsClassRequestModel, GoodsClassResponseModel>(interfaces.body.goods_class,
                         new GoodsClassRequestModel(companyInfo), (kvp) =>
                         {
                             _goodsClass = kvp;
@@ -180,7 +180,7 @@ namespace com.quavalia.vroom
 
             _Post((interfaces, companyInfo) =>
             {
-                RequestModel<GoodsCommonRequestModel, GoodsCommonResponseModel>(interfaces.body.goods_common,
+                _Request<GoodsCommonRequestModel, GoodsCommonResponseModel>(interfaces.body.goods_common,
                     new GoodsCommonRequestModel(companyInfo), (kvp) =>
                     {
                         _goodsCommon = kvp;
@@ -207,7 +207,7 @@ namespace com.quavalia.vroom
             // Passes false so company info is never read; this request takes no company data.
             _Post((interfaces, companyInfo) =>
                 {
-                    RequestModel<OfficialResourceDirRequestModel, OfficialResourceDirResponseModel>(interfaces.body.offcial_resource_dir,
+                    _Request<OfficialResourceDirRequestModel, OfficialResourceDirResponseModel>(interfaces.body.offcial_resource_dir,
                         new OfficialResourceDirRequestModel(), (kvp) =>
                         {
                             _officialResourceDir = kvp;
@@ -233,7 +233,7 @@ namespace com.quavalia.vroom
 
             _Post((interfaces, companyInfo) =>
                 {
-                    RequestModel<PavingCategoryRequestModel, PavingCategoryResponseModel>(interfaces.body.paving_category,
+                    _Request<PavingCategoryRequestModel, PavingCategoryResponseModel>(interfaces.body.paving_category,
                         new PavingCategoryRequestModel(companyInfo), (kvp) =>
                         {
                             // Only a successful response with a body gets its category lists
@@ -271,7 +271,7 @@ namespace com.quavalia.vroom
             // The company info is not used; this request is built without parameters.
             _Post(delegate(InterfacesResponseModel interfaces, CompanyInfo info)
                 {
-                    RequestModel<PavingTypeRequestModel, PavingTypeResponseModel>(interfaces.body.paving_type,
+                    _Request<PavingTypeRequestModel, PavingTypeResponseModel>(interfaces.body.paving_type,
                         new PavingTypeRequestModel(), (kvp) =>
                         {
                             _pavingType = kvp;
@@ -296,7 +296,7 @@ namespace com.quavalia.vroom
 
             _Post((interfaces, company) =>
                 {
-                    RequestModel<ProductTypeRequestModel, ProductTypeResponseModel>(interfaces.body.product_type,
+                    _Request<ProductTypeRequestModel, ProductTypeResponseModel>(interfaces.body.product_type,
                         new ProductTypeRequestModel(), (kvp) =>
                         {
                             _productType = kvp;
@@ -322,7 +322,7 @@ namespace com.quavalia.vroom
 
             _Post((interfaces, company) =>
                 {
-                    RequestModel<StyleTypeRequestModel, StyleTypeResponseModel>(interfaces.body.style_type,
+                    _Request<StyleTypeRequestModel, StyleTypeResponseModel>(interfaces.body.style_type,
                         new StyleTypeRequestModel(), (kvp) =>
                         {
                             // Only successful results are filtered; hidden styles, with visible
@@ -360,7 +360,7 @@ namespace com.quavalia.vroom
 
             _Post((interfaces, company) =>
                 {
-                    RequestModel<RoomSceneRequestModel, RoomSceneResponseModel>(interfaces.body.room_scene,
+                    _Request<RoomSceneRequestModel, RoomSceneResponseModel>(interfaces.body.room_scene,
                         new RoomSceneRequestModel(company), (kvp) =>
                         {
                             _roomScene = kvp;
@@ -402,7 +402,7 @@ namespace com.quavalia.vroom
 
             _Post((interfaces, companyInfo) =>
                 {
-                    RequestModel<RoomTypeRequestModel, RoomTypeResponseModel>(interfaces.body.room_type,
+                    _Request<RoomTypeRequestModel, RoomTypeResponseModel>(interfaces.body.room_type,
                         new RoomTypeRequestModel(), (kvp) =>
                         {
                             // Hidden room types are dropped and the rest are ordered by their
@@ -441,7 +441,7 @@ namespace com.quavalia.vroom
 
             _Post((interfaces, companyInfo) =>
                 {
-                    RequestModel<PanoramaRequestModel, PanoramaResponseModel>(interfaces.body.panorama,
+                    _Request<PanoramaRequestModel, PanoramaResponseModel>(interfaces.body.panorama,
                         new PanoramaRequestModel(companyInfo, sceneId), (kvp) =>
                         {
                             _panorama = kvp;
@@ -463,7 +463,7 @@ namespace com.quavalia.vroom
             _Post(
                 (interfaces, companyInfo) =>
                 {
-                    RequestModel<PanoramaAddRequestModel, PanoramaAddResponseModel>(interfaces.body.panorama_add,
+                    _Request<PanoramaAddRequestModel, PanoramaAddResponseModel>(interfaces.body.panorama_add,
                         new PanoramaAddRequestModel(companyInfo, productIDs,
                             sceneId, name, thumbnailBase64, frontBase64, backBase64, leftBase64, rightBase64, upBase64, downBase64),
                         (kvp) =>
@@ -514,7 +514,7 @@ namespace com.quavalia.vroom
             _Post((interfaces, companyInfo) =>
                 {
                     // Always bypasses the disk cache because isUpdate is true.
-                    RequestModel<PanoramaIsUsedRequestModel, PanoramaIsUsedResponseModel>(interfaces.body.is_use_panorama, new PanoramaIsUsedRequestModel(companyInfo.company_id, scene_id), callback, true);
+                    _Request<PanoramaIsUsedRequestModel, PanoramaIsUsedResponseModel>(interfaces.body.is_use_panorama, new PanoramaIsUsedRequestModel(companyInfo.company_id, scene_id), callback, true);
                 });
         }
 
@@ -522,7 +522,7 @@ namespace com.quavalia.vroom
         {
             _Post((interfaces, info) =>
                 {
-                    RequestModel<StatisticsSceneRequestModel, StatisticsSceneResponseModel>(interfaces.body.statistics_scene, new StatisticsSceneRequestModel(info, roomSceneID), callback, true);
+                    _Request<StatisticsSceneRequestModel, StatisticsSceneResponseModel>(interfaces.body.statistics_scene, new StatisticsSceneRequestModel(info, roomSceneID), callback, true);
                 });
         }
 
@@ -530,7 +530,7 @@ namespace com.quavalia.vroom
         /// Shared loader: with isUpdate false, a response file on disk named after type R wins over
         /// the network.
         /// </summary>
-        private static void RequestModel<T, R>(string url, T request, Action<KeyValuePair<bool, R>> callback, bool isUpdate = false, string urlField = null)
+        private static void _Request<T, R>(string url, T request, Action<KeyValuePair<bool, R>> callback, bool isUpdate = false, string urlField = null)
             where T : RequestModel
             where R : ResponseModel, new()
         {
