@@ -2,7 +2,6 @@ namespace com.quavalia.vroom
 {
     using System.Collections;
     using System.Collections.Generic;
-    using System.Runtime.InteropServices;
     using System.IO;
     using UnityEngine;
 
@@ -217,7 +216,6 @@ namespace com.quavalia.vroom
             }, superSize, ImageFormatType.JPG));
         }
 
-        [StructLayout(LayoutKind.Sequential)]
         private struct CameraData
         {
             public CameraData(float fieldOfView, Vector3 localEulerAngles)
@@ -349,9 +347,9 @@ namespace com.quavalia.vroom
                     // edge.
                     cam.fieldOfView = 90;
 
-                    var ptrans = cam.transform.GetComponent<PanoramaCameraController>();
-                    if (ptrans != null)
-                        ptrans.enabled = false;
+                    var panoramaController = cam.transform.GetComponent<PanoramaCameraController>();
+                    if (panoramaController != null)
+                        panoramaController.enabled = false;
                 }
 
                 // Face names and rotations are paired by index, so both arrays must keep the same
@@ -399,9 +397,9 @@ namespace com.quavalia.vroom
                     cam.fieldOfView = camDatas[i].FieldOfView;
                     cam.transform.localEulerAngles = camDatas[i].LocalEulerAngles;
 
-                    var ptrans = cam.transform.GetComponent<PanoramaCameraController>();
-                    if (ptrans != null)
-                        ptrans.enabled = true;
+                    var panoramaController = cam.transform.GetComponent<PanoramaCameraController>();
+                    if (panoramaController != null)
+                        panoramaController.enabled = true;
                 }
 
                 if (callback != null)
