@@ -4,7 +4,7 @@ using System.IO;
 namespace com.quavalia.vroom
 {
     /// <summary>
-    /// IO utility.
+    /// iOS utility.
     /// </summary>
     public sealed class IOSUtility
     {
