@@ -142,7 +142,7 @@ public class FilterSceneAreaItemToggle : MonoBehaviour
 		int num;
 		if (int.TryParse(currentId, out num))
 		{
-			return (num + 0).ToString().PadLeft(2, '0');
+			return num.ToString().PadLeft(2, '0');
 		}
 		throw new ArgumentException("Non-numeric string passed as argument");
 	}
