@@ -111,7 +111,7 @@ public class FilterSceneAreaItemToggle : MonoBehaviour
 	}
 
 	/// <summary>
-	/// For an AreaName like "x-3", temp[1] is "3", NextId gives "03", parsed back to 3 and used as
+	/// For an AreaName like "x-3", nameParts[1] is "3", PadId gives "03", parsed back to 3 and used as
 	/// the sNumberDict key. Names without "-" get only the type name.
 	/// </summary>
 	private string getSceneAreaTitle()
@@ -120,13 +120,13 @@ public class FilterSceneAreaItemToggle : MonoBehaviour
 		string result = GlobelResourceDefine.sAreaNameResourceDict[_sceneAreaItemModel.AreaType];
 		if (areaName.Contains("-"))
 		{
-			string[] temp = areaName.Split(new char[]
+			string[] nameParts = areaName.Split(new char[]
 			{
 				'-'
 			});
-			if (temp.Length > 1)
+			if (nameParts.Length > 1)
 			{
-				int key = int.Parse(NextId(temp[1]));
+				int key = int.Parse(PadId(nameParts[1]));
 				result += GlobelResourceDefine.sNumberDict[key];
 			}
 		}
@@ -137,12 +137,12 @@ public class FilterSceneAreaItemToggle : MonoBehaviour
 	/// Parses and zero-pads to two digits without changing the value; throws ArgumentException for
 	/// non-numeric text.
 	/// </summary>
-	private string NextId(string currentId)
+	private string PadId(string currentId)
 	{
-		int num;
-		if (int.TryParse(currentId, out num))
+		int number;
+		if (int.TryParse(currentId, out number))
 		{
-			return num.ToString().PadLeft(2, '0');
+			return number.ToString().PadLeft(2, '0');
 		}
 		throw new ArgumentException("Non-numeric string passed as argument");
 	}
