@@ -89,8 +89,7 @@ public class FilterSceneAreaItemToggle : MonoBehaviour
 
 	public bool IsShowSceneAreaBrickColor()
 	{
-		bool showBrick = ShaderUtility.GetShowBrick(_sceneAreaItemModel.AreaTransform);
-		return showBrick;
+		return ShaderUtility.GetShowBrick(_sceneAreaItemModel.AreaTransform);
 	}
 
 	private void SetToggle()
@@ -106,8 +105,7 @@ public class FilterSceneAreaItemToggle : MonoBehaviour
 
 	private string getSceneAreaIcon()
 	{
-		string result = GlobelResourceDefine.sAreaIconResourceDict[_sceneAreaItemModel.AreaType];
-		return result;
+		return GlobelResourceDefine.sAreaIconResourceDict[_sceneAreaItemModel.AreaType];
 	}
 
 	/// <summary>
