@@ -94,10 +94,10 @@ public class FilterParentToggle : MonoBehaviour
 
 	private void InitView()
 	{
-		_name = GameUtility.FindChild(base.transform, "Name").GetComponent<UILabel>();
-		_icon = GameUtility.FindChild(base.transform, "Icon").GetComponent<UISprite>();
-		_icon_select = GameUtility.FindChild(base.transform, "Icon_Select").GetComponent<UISprite>();
-		_press_bg = GameUtility.FindChild(base.transform, "Press_Bg").GetComponent<UISprite>();
+		_name = GameUtility.FindChild(transform, "Name").GetComponent<UILabel>();
+		_icon = GameUtility.FindChild(transform, "Icon").GetComponent<UISprite>();
+		_icon_select = GameUtility.FindChild(transform, "Icon_Select").GetComponent<UISprite>();
+		_press_bg = GameUtility.FindChild(transform, "Press_Bg").GetComponent<UISprite>();
 	}
 
 	private void InitToggle()

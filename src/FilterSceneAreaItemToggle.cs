@@ -52,9 +52,9 @@ public class FilterSceneAreaItemToggle : MonoBehaviour
 
 	private void InitWidgets()
 	{
-		_nameLabel = base.GetComponentInChildren<UILabel>();
-		_toggle = base.GetComponent<UIToggle>();
-		_areaSprite = GameUtility.FindChild(base.transform, "AreaSprite").GetComponent<UISprite>();
+		_nameLabel = GetComponentInChildren<UILabel>();
+		_toggle = GetComponent<UIToggle>();
+		_areaSprite = GameUtility.FindChild(transform, "AreaSprite").GetComponent<UISprite>();
 	}
 
 	/// <summary>

@@ -129,8 +129,8 @@ public class FilterToggle : MonoBehaviour
 	/// </summary>
 	private void InitTextToggle()
 	{
-		mBorder = GameUtility.FindChild(base.transform, "Border").GetComponent<UISprite>();
-		mTitle = GameUtility.FindChild(base.transform, "Title").GetComponent<UILabel>();
+		mBorder = GameUtility.FindChild(transform, "Border").GetComponent<UISprite>();
+		mTitle = GameUtility.FindChild(transform, "Title").GetComponent<UILabel>();
 		mIsTextToggle = true;
 	}
 
@@ -139,9 +139,9 @@ public class FilterToggle : MonoBehaviour
 	/// </summary>
 	private void InitIconTextToggle()
 	{
-		mBorder = GameUtility.FindChild(base.transform, "Border").GetComponent<UISprite>();
-		mIcon = GameUtility.FindChild(base.transform, "Icon").GetComponent<UISprite>();
-		mTitle = GameUtility.FindChild(base.transform, "Title").GetComponent<UILabel>();
+		mBorder = GameUtility.FindChild(transform, "Border").GetComponent<UISprite>();
+		mIcon = GameUtility.FindChild(transform, "Icon").GetComponent<UISprite>();
+		mTitle = GameUtility.FindChild(transform, "Title").GetComponent<UILabel>();
 	}
 
 	private void InitCachedTypeSprite()
@@ -209,28 +209,28 @@ public class FilterToggle : MonoBehaviour
 	{
 		// The GameObject is renamed after the model, which affects hierarchy name lookups and sort
 		// order.
-		base.name = mRoomType.code;
+		name = mRoomType.code;
 		InitTextToggle();
 		mTitle.text = mRoomType.scene_space_name;
 	}
 
 	private void SetStyleButton()
 	{
-		base.name = "Style " + mStyle.order;
+		name = "Style " + mStyle.order;
 		InitTextToggle();
 		mTitle.text = mStyle.scene_style_name;
 	}
 
 	private void SetCacheButton()
 	{
-		base.name = mCacheType.type.ToString();
+		name = mCacheType.type.ToString();
 		InitIconTextToggle();
 		InitCachedTypeSprite();
 	}
 
 	private void SetSortButton()
 	{
-		base.name = mSortType.type.ToString();
+		name = mSortType.type.ToString();
 		InitIconTextToggle();
 		InitSortTypeSprite();
 	}

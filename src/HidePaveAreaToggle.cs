@@ -21,9 +21,9 @@ public class HidePaveAreaToggle : MonoBehaviour
 
 	private void InitWidgets()
 	{
-		_nameLabel = base.GetComponentInChildren<UILabel>();
-		_toggle = base.GetComponent<UIToggle>();
-		_button = base.GetComponent<ViewFrame.ViewWidget>();
+		_nameLabel = GetComponentInChildren<UILabel>();
+		_toggle = GetComponent<UIToggle>();
+		_button = GetComponent<ViewFrame.ViewWidget>();
 		if (_button != null)
 		{
 			_button.OnMouseClick = OnButtonClick;

@@ -58,8 +58,8 @@ public class PaveCategoriesToggle : MonoBehaviour
 
 	private void InitWidgets()
 	{
-		_nameLabel = base.GetComponentInChildren<UILabel>();
-		_bg = GameUtility.FindChild(base.transform, "Bg").GetComponent<UISprite>();
+		_nameLabel = GetComponentInChildren<UILabel>();
+		_bg = GameUtility.FindChild(transform, "Bg").GetComponent<UISprite>();
 	}
 
 	private void OnClick()

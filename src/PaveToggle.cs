@@ -46,9 +46,9 @@ public class PaveToggle : MonoBehaviour
 
 	private void Awake()
 	{
-		_paveTexture = GameUtility.FindChild(base.transform, "Pic").GetComponent<UITexture>();
-		_nameLabel = GameUtility.FindChild(base.transform, "Name").GetComponent<UILabel>();
-		_border = GameUtility.FindChild(base.transform, "Border").GetComponent<UISprite>();
+		_paveTexture = GameUtility.FindChild(transform, "Pic").GetComponent<UITexture>();
+		_nameLabel = GameUtility.FindChild(transform, "Name").GetComponent<UILabel>();
+		_border = GameUtility.FindChild(transform, "Border").GetComponent<UISprite>();
 	}
 
 	/// <summary>

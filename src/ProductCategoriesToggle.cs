@@ -62,12 +62,12 @@ public class ProductCategoriesToggle : MonoBehaviour
 
 	private void InitWidgets()
 	{
-		_nameLabel = base.GetComponentInChildren<UILabel>();
-		_borderSprite = GameUtility.FindChild(base.transform, "Border_Sprite").GetComponent<UISprite>();
+		_nameLabel = GetComponentInChildren<UILabel>();
+		_borderSprite = GameUtility.FindChild(transform, "Border_Sprite").GetComponent<UISprite>();
 		// Runs before _popupSprite is found; SwitchToggle only touches the border, so the order is
 		// harmless.
 		SwitchToggle(false);
-		_popupSprite = GameUtility.FindChild(base.transform, "Popup_Sprite").GetComponent<UISprite>();
+		_popupSprite = GameUtility.FindChild(transform, "Popup_Sprite").GetComponent<UISprite>();
 	}
 
 	private void OnClick()

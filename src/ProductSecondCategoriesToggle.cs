@@ -58,8 +58,8 @@ public class ProductSecondCategoriesToggle : MonoBehaviour
 
 	private void InitWidgets()
 	{
-		_nameLabel = base.GetComponentInChildren<UILabel>();
-		_border = GameUtility.FindChild(base.transform, "Border").GetComponent<UISprite>();
+		_nameLabel = GetComponentInChildren<UILabel>();
+		_border = GameUtility.FindChild(transform, "Border").GetComponent<UISprite>();
 		// Starts with the border hidden so no entry looks selected before data arrives.
 		SwitchToggle(false);
 	}
