@@ -9,8 +9,8 @@ using UnityEngine;
 /// </summary>
 public class FilterParentToggle : MonoBehaviour
 {
-	public FilterParentToggle.onMouseClick OnMouseClick;
-	public FilterParentToggle.onTableRepositionNow OnTableRepositionNow;
+	public onMouseClick OnMouseClick;
+	public onTableRepositionNow OnTableRepositionNow;
 
 	public int CurrentIndex;
 

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class FilterSceneAreaItemToggle : MonoBehaviour
 {
-	public FilterSceneAreaItemToggle.onMouseClick OnMouseClick;
+	public onMouseClick OnMouseClick;
 
 	private SceneAreaItemModel _sceneAreaItemModel;
 

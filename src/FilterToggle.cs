@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class FilterToggle : MonoBehaviour
 {
-	public FilterToggle.onMouseClick OnMouseClick;
+	public onMouseClick OnMouseClick;
 
 	private bool mValue;
 

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class PaveCategoriesToggle : MonoBehaviour
 {
-	public PaveCategoriesToggle.onMouseClick OnMouseClick;
+	public onMouseClick OnMouseClick;
 
 	[SerializeField]
 	private Color32 _activeColor;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class PaveToggle : MonoBehaviour
 {
-	public PaveToggle.onMouseClick OnMouseClick;
+	public onMouseClick OnMouseClick;
 
 	private bool _value;
 

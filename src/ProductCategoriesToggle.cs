@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ProductCategoriesToggle : MonoBehaviour
 {
-	public ProductCategoriesToggle.onMouseClick OnMouseClick;
+	public onMouseClick OnMouseClick;
 
 	[SerializeField]
 	private Color32 _activeColor;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ProductFristCategoriesToggle : MonoBehaviour
 {
-	public ProductFristCategoriesToggle.onMouseClick OnMouseClick;
+	public onMouseClick OnMouseClick;
 
 	[SerializeField]
 	private Color32 _activeColor;

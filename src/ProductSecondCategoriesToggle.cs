@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ProductSecondCategoriesToggle : MonoBehaviour
 {
-	public ProductSecondCategoriesToggle.onMouseClick OnMouseClick;
+	public onMouseClick OnMouseClick;
 
 	private UISprite _border;
 

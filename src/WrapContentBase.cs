@@ -20,7 +20,7 @@ public class WrapContentBase : MonoBehaviour
 	/// in NGUI's vertical wrap content); this list shows every entry at once, so it does not recycle items after
 	/// InstantiateItems has bound them.
 	/// </summary>
-	public WrapContentBase.OnInitializeItem onInitializeItem;
+	public OnInitializeItem onInitializeItem;
 
 	/// <summary>
 	/// Distance between items, and the number of items per line.

@@ -7,7 +7,7 @@ namespace ViewFrame
 	/// </summary>
 	public class ViewWidget : MonoBehaviour
 	{
-		public ViewWidget.onMouseClick OnMouseClick;
+		public onMouseClick OnMouseClick;
 
 		/// <summary>
 		/// Sent by NGUI when the widget is clicked.
