@@ -173,9 +173,9 @@ public class FilterParentToggle : MonoBehaviour
 				List<RoomTypeItemModel> rooms = roomsKV.Value.body;
 				GameUtility.InstantiatePrefabList(rooms.Count, _category_Table, _filterPrefab, delegate(GameObject obj, int index)
 				{
-					FilterToggle component = obj.GetComponent<FilterToggle>();
-					component.RoomType = rooms[index];
-					component.Index = index;
+					FilterToggle toggle = obj.GetComponent<FilterToggle>();
+					toggle.RoomType = rooms[index];
+					toggle.Index = index;
 					// The scene list is first loaded once the last room toggle exists, so it runs
 					// after all rooms are in place; with an empty room list it never runs from
 					// here.
@@ -183,7 +183,7 @@ public class FilterParentToggle : MonoBehaviour
 					{
 						ViewHome.Instance.InitializeScenes();
 					}
-					SetToggle(index, component);
+					SetToggle(index, toggle);
 				}, delegate
 				{
 					if (OnTableRepositionNow != null)
@@ -207,10 +207,10 @@ public class FilterParentToggle : MonoBehaviour
 				List<StyleTypeItemModel> styles = stylesKV.Value.body;
 				GameUtility.InstantiatePrefabList(styles.Count, _category_Table, _filterPrefab, delegate(GameObject obj, int index)
 				{
-					FilterToggle component = obj.GetComponent<FilterToggle>();
-					component.Style = styles[index];
-					component.Index = index;
-					SetToggle(index, component);
+					FilterToggle toggle = obj.GetComponent<FilterToggle>();
+					toggle.Style = styles[index];
+					toggle.Index = index;
+					SetToggle(index, toggle);
 				}, delegate
 				{
 					if (OnTableRepositionNow != null)
@@ -234,10 +234,10 @@ public class FilterParentToggle : MonoBehaviour
 		cachesList.Add(new CachedTypeItemModel(CacheType.Cached, "inc_filter_downloaded", "已下载"));
 		GameUtility.InstantiatePrefabList(cachesList.Count, _category_Table, _filterPrefab, delegate(GameObject obj, int index)
 		{
-			FilterToggle component = obj.GetComponent<FilterToggle>();
-			component.CacheType = cachesList[index];
-			component.Index = index;
-			SetToggle(index, component);
+			FilterToggle toggle = obj.GetComponent<FilterToggle>();
+			toggle.CacheType = cachesList[index];
+			toggle.Index = index;
+			SetToggle(index, toggle);
 		}, delegate
 		{
 			if (OnTableRepositionNow != null)
@@ -258,10 +258,10 @@ public class FilterParentToggle : MonoBehaviour
 		sortTypeList.Add(new SortTypeItemModel(SortType.Popularity, "inc_filter_pop", "人气"));
 		GameUtility.InstantiatePrefabList(sortTypeList.Count, _category_Table, _filterPrefab, delegate(GameObject obj, int index)
 		{
-			FilterToggle component = obj.GetComponent<FilterToggle>();
-			component.SortType = sortTypeList[index];
-			component.Index = index;
-			SetToggle(index, component);
+			FilterToggle toggle = obj.GetComponent<FilterToggle>();
+			toggle.SortType = sortTypeList[index];
+			toggle.Index = index;
+			SetToggle(index, toggle);
 		}, delegate
 		{
 			if (OnTableRepositionNow != null)
@@ -363,8 +363,8 @@ public class FilterParentToggle : MonoBehaviour
 				List<RoomTypeItemModel> rooms = roomsKV.Value.body;
 				GameUtility.InstantiatePrefabList(rooms.Count, _category_Table, _filterPrefab, delegate(GameObject obj, int index)
 				{
-					FilterToggle component = obj.GetComponent<FilterToggle>();
-					component.RoomType = rooms[index];
+					FilterToggle toggle = obj.GetComponent<FilterToggle>();
+					toggle.RoomType = rooms[index];
 				}, null);
 			}
 		}, false);
@@ -382,8 +382,8 @@ public class FilterParentToggle : MonoBehaviour
 				List<StyleTypeItemModel> styles = stylesKV.Value.body;
 				GameUtility.InstantiatePrefabList(styles.Count, _category_Table, _filterPrefab, delegate(GameObject obj, int index)
 				{
-					FilterToggle component = obj.GetComponent<FilterToggle>();
-					component.Style = styles[index];
+					FilterToggle toggle = obj.GetComponent<FilterToggle>();
+					toggle.Style = styles[index];
 				}, null);
 			}
 			else if (null != stylesKV.Value)
