@@ -38,9 +38,9 @@ public class FilterParentToggle : MonoBehaviour
 
 	private bool _isInit = true;
 
-	private Color32 _activeColor = Color.black;
+	private Color32 _inactiveColor = Color.black;
 
-	private Color32 _notActiveColor = new Color32(223, 61, 63, 255);
+	private Color32 _activeColor = new Color32(223, 61, 63, 255);
 
 	/// <summary>
 	/// Setting Standard immediately builds the child list, so Awake must already have run and
@@ -148,14 +148,14 @@ public class FilterParentToggle : MonoBehaviour
 		{
 			_icon.gameObject.SetActive(!isToggle);
 			_icon_select.gameObject.SetActive(isToggle);
-			_name.color = _notActiveColor;
+			_name.color = _activeColor;
 			_press_bg.gameObject.SetActive(isToggle);
 		}
 		else
 		{
 			_icon.gameObject.SetActive(!isToggle);
 			_icon_select.gameObject.SetActive(isToggle);
-			_name.color = _activeColor;
+			_name.color = _inactiveColor;
 			_press_bg.gameObject.SetActive(isToggle);
 		}
 	}

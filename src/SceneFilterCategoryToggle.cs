@@ -10,8 +10,8 @@ public class SceneFilterCategoryToggle : MonoBehaviour {
 	private UILabel _name;
 
 	private bool _value;
-	private Color32 _activeColor = Color.black;
-	private Color32 _notActiveColor = new Color32 (223, 61, 63, 255);
+	private Color32 _inactiveColor = Color.black;
+	private Color32 _activeColor = new Color32 (223, 61, 63, 255);
 
 	public bool Value {
 		get {
@@ -51,19 +51,19 @@ public class SceneFilterCategoryToggle : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The selected state shows Icon_Select and Press_Bg and applies _notActiveColor (223, 61, 63)
+	/// The selected state shows Icon_Select and Press_Bg and applies _activeColor (223, 61, 63)
 	/// to the name; the unselected state reverses this and uses black.
 	/// </summary>
 	private void SwitchToggleStatus (bool isToggle) {
 		if (isToggle) {
 			_icon.enabled = !isToggle;
 			_icon_select.enabled = isToggle;
-			_name.color = _notActiveColor;
+			_name.color = _activeColor;
 			_press_bg.enabled = isToggle;
 		} else {
 			_icon.enabled = !isToggle;
 			_icon_select.enabled = isToggle;
-			_name.color = _activeColor;
+			_name.color = _inactiveColor;
 			_press_bg.enabled = isToggle;
 		}
 	}
