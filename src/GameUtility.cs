@@ -15,8 +15,8 @@ public class GameUtility : MonoBehaviour {
         if (target != null)
             return target.gameObject;
 
-        int temp = trans.childCount;
-        for (int i = 0; i < temp; i++)
+        int childCount = trans.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             target = trans.GetChild(i);
             GameObject obj = FindChild(target, childName);
