@@ -8,7 +8,7 @@ using com.quavalia.vroom;
 public class PanoramaItem : MonoBehaviour
 {
 	private PanoramaItemModel _panorama;
-    private bool _mValue;
+    private bool _value;
 	
     [SerializeField]
 	private UITexture _panoramaTexture;
@@ -59,11 +59,11 @@ public class PanoramaItem : MonoBehaviour
     {
         get
         {
-            return _mValue;
+            return _value;
         }
         set
         {
-            _mValue = value;
+            _value = value;
             SwitchToggle(value);
         }
     }

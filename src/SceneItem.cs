@@ -9,7 +9,7 @@ public class SceneItem : MonoBehaviour
 {
 
     private RoomSceneItemModel _roomScene; 
-	private bool _mValue;
+	private bool _value;
 	
     
 	[SerializeField]
@@ -46,12 +46,12 @@ public class SceneItem : MonoBehaviour
     {
         get
         {
-            return _mValue;
+            return _value;
         }
         set
         {
-            _mValue = value;
-            SwitchSelectBoder(_mValue);
+            _value = value;
+            SwitchSelectBoder(_value);
         }
     }
 	
@@ -136,7 +136,7 @@ public class SceneItem : MonoBehaviour
         {
             // This item now shows the current room, so a tap on another item deselects it.
             ViewHome.Instance.CurSceneItem = this;
-            _mValue = true;
+            _value = true;
             SwitchSelectBoder(true);
         }
 	}
@@ -197,7 +197,7 @@ public class SceneItem : MonoBehaviour
             ViewHome.Instance.CurSceneItem.Value = false; 
         }
         ViewHome.Instance.CurSceneItem = this;
-        _mValue = true;
+        _value = true;
         SwitchSelectBoder(true);
     }
 	private void OnRoomSceneButtonClick(GameObject eventObj)
