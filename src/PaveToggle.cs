@@ -55,10 +55,10 @@ public class PaveToggle : MonoBehaviour
 	/// Shows the shared placeholder thumbnail until the asynchronous load finishes, then a black
 	/// texture on failure or the loaded image fitted to 100.
 	/// </summary>
-	private void SetPave(PavingTypeItemModel _pave)
+	private void SetPave(PavingTypeItemModel pave)
 	{
 		_paveTexture.mainTexture = Global.Thumbnail;
-		_pave.GetThumbnail(delegate(Texture2D tex)
+		pave.GetThumbnail(delegate(Texture2D tex)
 		{
 			if (tex == null)
 			{
@@ -69,7 +69,7 @@ public class PaveToggle : MonoBehaviour
 				GameUtility.AdjustImageSize(100, tex, _paveTexture);
 			}
 		});
-		_nameLabel.text = _pave.name;
+		_nameLabel.text = pave.name;
 		GameUtility.LabelWarp(_nameLabel, _nameLabel.text, null);
 	}
 
