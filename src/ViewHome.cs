@@ -343,9 +343,9 @@ public class ViewHome : BaseView
 
 	public void ShowScenesTexture()
 	{
-		for (int a = 0, b = mSceneItems.Length; a < b; a++)
+		for (int i = 0, count = mSceneItems.Length; i < count; i++)
 		{
-			mSceneItems[a].SetItems();
+			mSceneItems[i].SetItems();
 		}
 	}
 
