@@ -113,8 +113,8 @@ public class ViewBrickFilter : BaseView
 		var path = ViewResourceDefine.ItemDir + ViewResourceDefine.itemPath[ItemID.ItemID_BrickToggle];
 		GameObject original = Resources.Load<GameObject>(path);
 
-		var num = sceneAreaList.Count;
-		GameUtility.InstantiatePrefabList(num, _brickGridTrans, original, delegate (GameObject obj, int index)
+		var count = sceneAreaList.Count;
+		GameUtility.InstantiatePrefabList(count, _brickGridTrans, original, delegate (GameObject obj, int index)
 		{
 			var script = obj.GetComponent<FilterSceneAreaItemToggle>();
 			// The first area starts selected so a colour click always has an area to apply to.
