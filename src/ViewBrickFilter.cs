@@ -27,10 +27,6 @@ public class ViewBrickFilter : BaseView
 
 	private ViewWidget[] CheckColors = null;
 
-	public ViewBrickFilter()
-	{
-	}
-
 	protected override void SetWindowID()
 	{
 		ID = ViewID.ViewID_BrickFilter;
