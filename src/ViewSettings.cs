@@ -190,8 +190,8 @@ public class ViewSettings : ViewFrame.BaseView
 
     private void SetBackground(int dataCount)
     {
-        int columns = (dataCount + _areaGrid.maxPerLine - 1) / _areaGrid.maxPerLine;
-        _hideAreaContainer.height = (int)(columns*_areaGrid.cellHeight + 100);
+        int rows = (dataCount + _areaGrid.maxPerLine - 1) / _areaGrid.maxPerLine;
+        _hideAreaContainer.height = (int)(rows*_areaGrid.cellHeight + 100);
         _background.height = _topContainer.height + _lightContainer.height + _hideAreaContainer.height + _reflectionContainer.height + _resetContainer.height;
         _settingPanel.height = _background.height;
     }
