@@ -127,9 +127,9 @@ public class ViewPanorama : BaseView
         // 4 active buttons with a cellHeight of 60 give a height of 240.
         List<GameObject> buttons = new List<GameObject> ();
         for (int i = 0; i < _buttonsGrid.transform.childCount; i++) {
-            GameObject GO = _buttonsGrid.transform.GetChild (i).gameObject;
-            if (GO.activeSelf) {
-                buttons.Add (GO);
+            GameObject button = _buttonsGrid.transform.GetChild (i).gameObject;
+            if (button.activeSelf) {
+                buttons.Add (button);
             }
         }
         // The cellHeight float is truncated to int before multiplying.
