@@ -430,7 +430,7 @@ public class ProductItem : MonoBehaviour
         else
         {
             Singleton<PavingManager>.Instance.OnDragTile();
-            OnDragDropMove((Vector2)delta);
+            OnDragDropMove(delta);
         }
     }
 
