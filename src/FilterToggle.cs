@@ -147,14 +147,14 @@ public class FilterToggle : MonoBehaviour
 	private void InitCachedTypeSprite()
 	{
 		mTitle.text = mCacheType.name;
-		mBorder.alpha = ((!mCacheType.isBorder) ? 0f : 1f);
+		mBorder.alpha = mCacheType.isBorder ? 1f : 0f;
 		mIcon.spriteName = mCacheType.icon;
 	}
 
 	private void InitSortTypeSprite()
 	{
 		mTitle.text = mSortType.name;
-		mBorder.alpha = ((!mSortType.isBorder) ? 0f : 1f);
+		mBorder.alpha = mSortType.isBorder ? 1f : 0f;
 		mIcon.spriteName = mSortType.icon;
 	}
 
