@@ -89,11 +89,11 @@ public class SchemeDetailItem : MonoBehaviour
 
         string path = ViewFrame.ViewResourceDefine.ItemDir + ViewFrame.ViewResourceDefine.itemPath[ViewFrame.ItemID.ItemID_ScemeProduct];
 
-        GameObject obj = Resources.Load<GameObject>(path);
+        GameObject prefab = Resources.Load<GameObject>(path);
 
-        UIWidget objWidget = obj.GetComponent<UIWidget>();
+        UIWidget prefabWidget = prefab.GetComponent<UIWidget>();
 
-        int itemHight = objWidget.height;
+        int itemHight = prefabWidget.height;
 
         Vector3 insertPos = Vector3.zero;
 
@@ -102,7 +102,7 @@ public class SchemeDetailItem : MonoBehaviour
         for (int i = 0, j = productList.Count; i < j; i++)
         {
 
-            GameObject itemobj = GameUtility.CreatItem(_schemeProductParent, obj);
+            GameObject itemobj = GameUtility.CreatItem(_schemeProductParent, prefab);
 
 
             SchemeProductItem item = itemobj.GetComponent<SchemeProductItem>();
@@ -127,7 +127,7 @@ public class SchemeDetailItem : MonoBehaviour
 
         //adjust the products back frame
 
-        int defaultBackHight = _productsBack.height - obj.GetComponent<UIWidget>().height;
+        int defaultBackHight = _productsBack.height - prefab.GetComponent<UIWidget>().height;
         int wholeItemHight = productList.Count * (itemHight + _spacing);
 
         _productsBack.height = wholeItemHight + defaultBackHight;
