@@ -13,7 +13,7 @@ public class ViewSchemePreview : BaseView
 	#region Var
 	public static ViewSchemePreview Instance;
 	private GameObject _top;
-	private UIScrollView _mScrollView;
+	private UIScrollView _scrollView;
 	private ViewWidget _backButton;
 	private ViewWidget _shareButton;
 	private UITexture _schemeTexture;
