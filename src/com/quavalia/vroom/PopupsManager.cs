@@ -14,27 +14,27 @@ namespace com.quavalia.vroom
 		/// </summary>
 		private static GameObject _lastShowObject;
 		private static MessageBox _lastMessageBox;
-		private static Transform _parent;
+		private static Transform _popupRoot;
 		/// <summary>
 		/// Resolved from the view manager on first use and cached afterwards. It stays null and is
 		/// retried while no popup root exists.
 		/// </summary>
-		private static Transform _Parent
+		private static Transform PopupRoot
 		{
 			get
 			{
-				if (_parent != null)
+				if (_popupRoot != null)
 				{
-					return _parent;
+					return _popupRoot;
 				}
 
 				Transform popups = Singleton<ViewFrame.ViewManager>.Instance.GetTargetRoot(ViewFrame.ViewType.Popup);
 				if (popups != null)
 				{
-					_parent = popups;
+					_popupRoot = popups;
 				}
 				
-				return _parent;
+				return _popupRoot;
 			}
 		}
 		
@@ -120,7 +120,7 @@ namespace com.quavalia.vroom
 			GameObject go = (GameObject) GameObject.Instantiate(Resources.Load<GameObject>(AppConfig.PopupsResourcesDirectory + type.ToString()));
 			go.name = type.ToString();
 			Transform t = go.transform;
-			t.SetParent(_Parent);
+			t.SetParent(PopupRoot);
 			t.localPosition = Vector3.zero;
 			t.localScale = Vector3.one;
 			t.localRotation = Quaternion.identity;
@@ -143,7 +143,7 @@ namespace com.quavalia.vroom
 			Transform t = go.transform;
 			if (parent == null)
 			{
-				t.SetParent(_Parent);
+				t.SetParent(PopupRoot);
 			}
 			else
 			{
