@@ -9,8 +9,8 @@ using UnityEngine;
 /// </summary>
 public class FilterParentToggle : MonoBehaviour
 {
-	public FilterParentToggle.onMouseClick OnMouseClick;
-	public FilterParentToggle.onTableRepositionNow OnTableRepositionNow;
+	public onMouseClick OnMouseClick;
+	public onTableRepositionNow OnTableRepositionNow;
 
 	public int CurrentIndex;
 
@@ -38,9 +38,9 @@ public class FilterParentToggle : MonoBehaviour
 
 	private bool _isInit = true;
 
-	private Color32 _activeColor = Color.black;
+	private Color32 _inactiveColor = Color.black;
 
-	private Color32 _notActiveColor = new Color32(223, 61, 63, 255);
+	private Color32 _activeColor = new Color32(223, 61, 63, 255);
 
 	/// <summary>
 	/// Setting Standard immediately builds the child list, so Awake must already have run and
@@ -94,10 +94,10 @@ public class FilterParentToggle : MonoBehaviour
 
 	private void InitView()
 	{
-		_name = GameUtility.FindChild(base.transform, "Name").GetComponent<UILabel>();
-		_icon = GameUtility.FindChild(base.transform, "Icon").GetComponent<UISprite>();
-		_icon_select = GameUtility.FindChild(base.transform, "Icon_Select").GetComponent<UISprite>();
-		_press_bg = GameUtility.FindChild(base.transform, "Press_Bg").GetComponent<UISprite>();
+		_name = GameUtility.FindChild(transform, "Name").GetComponent<UILabel>();
+		_icon = GameUtility.FindChild(transform, "Icon").GetComponent<UISprite>();
+		_icon_select = GameUtility.FindChild(transform, "Icon_Select").GetComponent<UISprite>();
+		_press_bg = GameUtility.FindChild(transform, "Press_Bg").GetComponent<UISprite>();
 	}
 
 	private void InitToggle()
@@ -148,14 +148,14 @@ public class FilterParentToggle : MonoBehaviour
 		{
 			_icon.gameObject.SetActive(!isToggle);
 			_icon_select.gameObject.SetActive(isToggle);
-			_name.color = _notActiveColor;
+			_name.color = _activeColor;
 			_press_bg.gameObject.SetActive(isToggle);
 		}
 		else
 		{
 			_icon.gameObject.SetActive(!isToggle);
 			_icon_select.gameObject.SetActive(isToggle);
-			_name.color = _activeColor;
+			_name.color = _inactiveColor;
 			_press_bg.gameObject.SetActive(isToggle);
 		}
 	}
@@ -173,9 +173,9 @@ public class FilterParentToggle : MonoBehaviour
 				List<RoomTypeItemModel> rooms = roomsKV.Value.body;
 				GameUtility.InstantiatePrefabList(rooms.Count, _category_Table, _filterPrefab, delegate(GameObject obj, int index)
 				{
-					FilterToggle component = obj.GetComponent<FilterToggle>();
-					component.RoomType = rooms[index];
-					component.Index = index;
+					FilterToggle toggle = obj.GetComponent<FilterToggle>();
+					toggle.RoomType = rooms[index];
+					toggle.Index = index;
 					// The scene list is first loaded once the last room toggle exists, so it runs
 					// after all rooms are in place; with an empty room list it never runs from
 					// here.
@@ -183,7 +183,7 @@ public class FilterParentToggle : MonoBehaviour
 					{
 						ViewHome.Instance.InitializeScenes();
 					}
-					SetToggle(index, component);
+					SetToggle(index, toggle);
 				}, delegate
 				{
 					if (OnTableRepositionNow != null)
@@ -207,10 +207,10 @@ public class FilterParentToggle : MonoBehaviour
 				List<StyleTypeItemModel> styles = stylesKV.Value.body;
 				GameUtility.InstantiatePrefabList(styles.Count, _category_Table, _filterPrefab, delegate(GameObject obj, int index)
 				{
-					FilterToggle component = obj.GetComponent<FilterToggle>();
-					component.Style = styles[index];
-					component.Index = index;
-					SetToggle(index, component);
+					FilterToggle toggle = obj.GetComponent<FilterToggle>();
+					toggle.Style = styles[index];
+					toggle.Index = index;
+					SetToggle(index, toggle);
 				}, delegate
 				{
 					if (OnTableRepositionNow != null)
@@ -234,10 +234,10 @@ public class FilterParentToggle : MonoBehaviour
 		cachesList.Add(new CachedTypeItemModel(CacheType.Cached, "inc_filter_downloaded", "已下载"));
 		GameUtility.InstantiatePrefabList(cachesList.Count, _category_Table, _filterPrefab, delegate(GameObject obj, int index)
 		{
-			FilterToggle component = obj.GetComponent<FilterToggle>();
-			component.CacheType = cachesList[index];
-			component.Index = index;
-			SetToggle(index, component);
+			FilterToggle toggle = obj.GetComponent<FilterToggle>();
+			toggle.CacheType = cachesList[index];
+			toggle.Index = index;
+			SetToggle(index, toggle);
 		}, delegate
 		{
 			if (OnTableRepositionNow != null)
@@ -258,10 +258,10 @@ public class FilterParentToggle : MonoBehaviour
 		sortTypeList.Add(new SortTypeItemModel(SortType.Popularity, "inc_filter_pop", "人气"));
 		GameUtility.InstantiatePrefabList(sortTypeList.Count, _category_Table, _filterPrefab, delegate(GameObject obj, int index)
 		{
-			FilterToggle component = obj.GetComponent<FilterToggle>();
-			component.SortType = sortTypeList[index];
-			component.Index = index;
-			SetToggle(index, component);
+			FilterToggle toggle = obj.GetComponent<FilterToggle>();
+			toggle.SortType = sortTypeList[index];
+			toggle.Index = index;
+			SetToggle(index, toggle);
 		}, delegate
 		{
 			if (OnTableRepositionNow != null)
@@ -363,8 +363,8 @@ public class FilterParentToggle : MonoBehaviour
 				List<RoomTypeItemModel> rooms = roomsKV.Value.body;
 				GameUtility.InstantiatePrefabList(rooms.Count, _category_Table, _filterPrefab, delegate(GameObject obj, int index)
 				{
-					FilterToggle component = obj.GetComponent<FilterToggle>();
-					component.RoomType = rooms[index];
+					FilterToggle toggle = obj.GetComponent<FilterToggle>();
+					toggle.RoomType = rooms[index];
 				}, null);
 			}
 		}, false);
@@ -382,8 +382,8 @@ public class FilterParentToggle : MonoBehaviour
 				List<StyleTypeItemModel> styles = stylesKV.Value.body;
 				GameUtility.InstantiatePrefabList(styles.Count, _category_Table, _filterPrefab, delegate(GameObject obj, int index)
 				{
-					FilterToggle component = obj.GetComponent<FilterToggle>();
-					component.Style = styles[index];
+					FilterToggle toggle = obj.GetComponent<FilterToggle>();
+					toggle.Style = styles[index];
 				}, null);
 			}
 			else if (null != stylesKV.Value)

@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class FilterToggle : MonoBehaviour
 {
-	public FilterToggle.onMouseClick OnMouseClick;
+	public onMouseClick OnMouseClick;
 
 	private bool mValue;
 
@@ -129,8 +129,8 @@ public class FilterToggle : MonoBehaviour
 	/// </summary>
 	private void InitTextToggle()
 	{
-		mBorder = GameUtility.FindChild(base.transform, "Border").GetComponent<UISprite>();
-		mTitle = GameUtility.FindChild(base.transform, "Title").GetComponent<UILabel>();
+		mBorder = GameUtility.FindChild(transform, "Border").GetComponent<UISprite>();
+		mTitle = GameUtility.FindChild(transform, "Title").GetComponent<UILabel>();
 		mIsTextToggle = true;
 	}
 
@@ -139,22 +139,22 @@ public class FilterToggle : MonoBehaviour
 	/// </summary>
 	private void InitIconTextToggle()
 	{
-		mBorder = GameUtility.FindChild(base.transform, "Border").GetComponent<UISprite>();
-		mIcon = GameUtility.FindChild(base.transform, "Icon").GetComponent<UISprite>();
-		mTitle = GameUtility.FindChild(base.transform, "Title").GetComponent<UILabel>();
+		mBorder = GameUtility.FindChild(transform, "Border").GetComponent<UISprite>();
+		mIcon = GameUtility.FindChild(transform, "Icon").GetComponent<UISprite>();
+		mTitle = GameUtility.FindChild(transform, "Title").GetComponent<UILabel>();
 	}
 
 	private void InitCachedTypeSprite()
 	{
 		mTitle.text = mCacheType.name;
-		mBorder.alpha = ((!mCacheType.isBorder) ? 0f : 1f);
+		mBorder.alpha = mCacheType.isBorder ? 1f : 0f;
 		mIcon.spriteName = mCacheType.icon;
 	}
 
 	private void InitSortTypeSprite()
 	{
 		mTitle.text = mSortType.name;
-		mBorder.alpha = ((!mSortType.isBorder) ? 0f : 1f);
+		mBorder.alpha = mSortType.isBorder ? 1f : 0f;
 		mIcon.spriteName = mSortType.icon;
 	}
 
@@ -209,28 +209,28 @@ public class FilterToggle : MonoBehaviour
 	{
 		// The GameObject is renamed after the model, which affects hierarchy name lookups and sort
 		// order.
-		base.name = mRoomType.code;
+		name = mRoomType.code;
 		InitTextToggle();
 		mTitle.text = mRoomType.scene_space_name;
 	}
 
 	private void SetStyleButton()
 	{
-		base.name = "Style " + mStyle.order;
+		name = "Style " + mStyle.order;
 		InitTextToggle();
 		mTitle.text = mStyle.scene_style_name;
 	}
 
 	private void SetCacheButton()
 	{
-		base.name = mCacheType.type.ToString();
+		name = mCacheType.type.ToString();
 		InitIconTextToggle();
 		InitCachedTypeSprite();
 	}
 
 	private void SetSortButton()
 	{
-		base.name = mSortType.type.ToString();
+		name = mSortType.type.ToString();
 		InitIconTextToggle();
 		InitSortTypeSprite();
 	}

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class PaveCategoriesToggle : MonoBehaviour
 {
-	public PaveCategoriesToggle.onMouseClick OnMouseClick;
+	public onMouseClick OnMouseClick;
 
 	[SerializeField]
 	private Color32 _activeColor;
@@ -58,8 +58,8 @@ public class PaveCategoriesToggle : MonoBehaviour
 
 	private void InitWidgets()
 	{
-		_nameLabel = base.GetComponentInChildren<UILabel>();
-		_bg = GameUtility.FindChild(base.transform, "Bg").GetComponent<UISprite>();
+		_nameLabel = GetComponentInChildren<UILabel>();
+		_bg = GameUtility.FindChild(transform, "Bg").GetComponent<UISprite>();
 	}
 
 	private void OnClick()

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class PaveToggle : MonoBehaviour
 {
-	public PaveToggle.onMouseClick OnMouseClick;
+	public onMouseClick OnMouseClick;
 
 	private bool _value;
 
@@ -46,19 +46,19 @@ public class PaveToggle : MonoBehaviour
 
 	private void Awake()
 	{
-		_paveTexture = GameUtility.FindChild(base.transform, "Pic").GetComponent<UITexture>();
-		_nameLabel = GameUtility.FindChild(base.transform, "Name").GetComponent<UILabel>();
-		_border = GameUtility.FindChild(base.transform, "Border").GetComponent<UISprite>();
+		_paveTexture = GameUtility.FindChild(transform, "Pic").GetComponent<UITexture>();
+		_nameLabel = GameUtility.FindChild(transform, "Name").GetComponent<UILabel>();
+		_border = GameUtility.FindChild(transform, "Border").GetComponent<UISprite>();
 	}
 
 	/// <summary>
 	/// Shows the shared placeholder thumbnail until the asynchronous load finishes, then a black
 	/// texture on failure or the loaded image fitted to 100.
 	/// </summary>
-	private void SetPave(PavingTypeItemModel _pave)
+	private void SetPave(PavingTypeItemModel pave)
 	{
 		_paveTexture.mainTexture = Global.Thumbnail;
-		_pave.GetThumbnail(delegate(Texture2D tex)
+		pave.GetThumbnail(delegate(Texture2D tex)
 		{
 			if (tex == null)
 			{
@@ -69,7 +69,7 @@ public class PaveToggle : MonoBehaviour
 				GameUtility.AdjustImageSize(100, tex, _paveTexture);
 			}
 		});
-		_nameLabel.text = _pave.name;
+		_nameLabel.text = pave.name;
 		GameUtility.LabelWarp(_nameLabel, _nameLabel.text, null);
 	}
 

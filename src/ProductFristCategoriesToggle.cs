@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ProductFristCategoriesToggle : MonoBehaviour
 {
-	public ProductFristCategoriesToggle.onMouseClick OnMouseClick;
+	public onMouseClick OnMouseClick;
 
 	[SerializeField]
 	private Color32 _activeColor;
@@ -56,8 +56,8 @@ public class ProductFristCategoriesToggle : MonoBehaviour
 
 	private void InitWidgets()
 	{
-		_nameLabel = base.GetComponentInChildren<UILabel>();
-		_bg = GameUtility.FindChild(base.transform, "Bg").GetComponent<UISprite>();
+		_nameLabel = GetComponentInChildren<UILabel>();
+		_bg = GameUtility.FindChild(transform, "Bg").GetComponent<UISprite>();
 	}
 
 	private void OnClick()

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ProductSecondCategoriesToggle : MonoBehaviour
 {
-	public ProductSecondCategoriesToggle.onMouseClick OnMouseClick;
+	public onMouseClick OnMouseClick;
 
 	private UISprite _border;
 
@@ -58,8 +58,8 @@ public class ProductSecondCategoriesToggle : MonoBehaviour
 
 	private void InitWidgets()
 	{
-		_nameLabel = base.GetComponentInChildren<UILabel>();
-		_border = GameUtility.FindChild(base.transform, "Border").GetComponent<UISprite>();
+		_nameLabel = GetComponentInChildren<UILabel>();
+		_border = GameUtility.FindChild(transform, "Border").GetComponent<UISprite>();
 		// Starts with the border hidden so no entry looks selected before data arrives.
 		SwitchToggle(false);
 	}
