@@ -37,7 +37,7 @@ namespace com.quavalia.vroom
 		public bool GetMaskTextureMipmap()
 		{
 			// Only the exact string "1" enables mipmaps; null and any other value disable them.
-			return this.mask_mipmap == "1" ? true : false;
+			return this.mask_mipmap == "1";
 		}
 
 		public TextureWrapMode GetMaskTextureWrapMode()
